@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LANRIDOR
+{
+    /// <summary>
+    /// Empty marker component.
+    /// </summary>
+    public class LANRIDORMenu : MonoBehaviour
+    {
+    }
+}
