@@ -7,6 +7,11 @@ public class AbilityDelayedDeactivator : MonoBehaviour
 {
     public Ability parent;
 
+    void Start()
+    {
+        parent.AddDeactivator(gameObject);
+    }
+
     void OnDestroy()
     {
         parent.RemoveDeactivator(gameObject);

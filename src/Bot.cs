@@ -73,9 +73,9 @@ public class Bot : Animal
     {
         base.Update();
         Vector3 moveDirection;
-		// A guardian not chasing the player is given its own position as its direction.
+		// A guardian not chasing the player stands still.
 		if (isGuardian && agressiveAbility.pathFinder.target != agressiveAbility.player) {
-			moveDirection = transform.position;
+			moveDirection = Vector3.zero;
 		} else if (pathFindAbility) {
             moveDirection = transform.InverseTransformDirection(pathFindAbility.moveDirection);
         }

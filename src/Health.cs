@@ -69,7 +69,7 @@ public class Health : StatAbility
                     randomAlly.GetAbility<Health>().ApplyDamage(9999, true);
                 }
             }
-            lastDamage = Time.time;
+            lastDamage = Time.realtimeSinceStartup;
             // Restart the flash so repeated hits don't run overlapping fades.
             if(damageFadeCoroutine != null)
                 StopCoroutine(damageFadeCoroutine);

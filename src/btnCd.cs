@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The cooldown overlay under an ability's button.
+/// </summary>
+public class btnCd : MonoBehaviour
+{
+}
