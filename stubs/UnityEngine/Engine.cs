@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build)
 		{
-			Engine.sceneNames.Add(name);
+			if (!Engine.scenes.ContainsKey(name)) Engine.sceneNames.Add(name);
 			Engine.scenes[name] = build;
 		}
 
