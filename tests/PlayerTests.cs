@@ -1,0 +1,168 @@
+using System.Linq;
+using LANRIDOR;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : GameTest
+{
+	public PlayerTests() { Load(); }
+
+	static Vector3 Position { get { return Player.transform.position; } }
+
+	[Fact]
+	public void JoystickWalksForwardBackwardAndTurns()
+	{
+		Run("axis 0 1", "wait 1");
+		Assert.Equal(5, Position.z, 1);
+		Assert.Equal(1, Player.animator.GetFloat("moveForward"));
+		Run("axis 0 -1", "wait 1");
+		Assert.Equal(3.5f, Position.z, 1);
+		Assert.Equal(-0.3f, Player.animator.GetFloat("moveForward"), 3);
+		Run("axis 1 0", "wait 1");
+		Assert.Equal(1, Player.animator.GetFloat("rotate"));
+		Assert.Equal(1, Player.transform.forward.x, 2);
+	}
+
+	[Fact]
+	public void StatsRunDownOverTimeAndShowInTheirBars()
+	{
+		Run("wait 10");
+		Assert.Equal(95, Ability<Satiety>().Value, 1);
+		Assert.Equal(97, Ability<Sleepinness>().Value, 1);
+		Assert.Equal(0.95f, Scenes.bars["Satiety"].FillAmount, 2);
+		Assert.Contains("Satiety 0.95", Show());
+	}
+
+	[Fact]
+	public void StarvationHurtsAndLowSleepinessForcesASleep()
+	{
+		Ability<Satiety>().Value = 0.1f;
+		Run("wait 1");
+		Assert.Equal(99, Ability<Health>().Value, 0);
+		Ability<Sleepinness>().Value = 5.1f;
+		Run("wait 2");
+		Assert.Equal(0, Time.timeScale);
+		Run("wait 7");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(30 + 5, Ability<Sleepinness>().Value, 0);
+	}
+
+	[Fact]
+	public void EnduranceComesBackByInputAndLowEnduranceHalvesTheSpeed()
+	{
+		Endurance endurance = Ability<Endurance>();
+		MoveAbility move = Ability<MoveAbility>();
+		endurance.Value = 50;
+		Run("wait 1");
+		Assert.Equal(60, endurance.Value, 0);
+		Run("axis 0 0.5", "wait 1");
+		Assert.Equal(65, endurance.Value, 0);
+		Run("axis 0 1", "wait 1");
+		Assert.Equal(65, endurance.Value, 0);
+		endurance.Value = 10;
+		Assert.Equal(0.5f, move.speedMultiplyer);
+		Run("axis 0 0", "wait 2");
+		Assert.Equal(1, move.speedMultiplyer);
+		Run("tap Fly", "wait 1.1");
+		Assert.Equal(29, endurance.Value, 0);
+	}
+
+	[Fact]
+	public void SprintSpeedsUpDrainsEnduranceAndEndsAtZero()
+	{
+		MoveAbility move = Ability<MoveAbility>();
+		Run("axis 0 1", "hold Sprint", "wait 1");
+		Assert.Equal(2, move.speedMultiplyer);
+		Assert.Equal(10, Position.z, 0);
+		Assert.Equal(95, Ability<Endurance>().Value, 0);
+		Run("release Sprint");
+		Assert.Equal(1, move.speedMultiplyer);
+		Run("hold Sprint", "wait 20");
+		Assert.Equal(0.5f, move.speedMultiplyer);
+		Assert.Contains("Sprint(grey)", Show());
+	}
+
+	[Fact]
+	public void JumpCostsEnduranceLiftsAndBlocksAttacking()
+	{
+		Run("tap Jump");
+		Assert.Contains("Jump is not on the screen", screen.ToString());
+		Run("wait 2", "tap Jump");
+		Assert.Equal(90, Ability<Endurance>().Value);
+		Assert.Equal(2, Position.y);
+		Assert.True(Player.rb.isKinematic);
+		Assert.False(Ability<AttackAbility>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FlyClimbsToTheCapDrainsEnduranceAndLands()
+	{
+		Run("tap Fly");
+		Assert.True(Player.rb.isKinematic);
+		Assert.False(Player.rb.useGravity);
+		Assert.True(GameObject.Find("griffin_fly_liftup").GetComponent<AudioSource>().isPlaying);
+		string screenText = Show();
+		Assert.DoesNotContain("Fly", screenText.Split('\n').First(l => l.StartsWith("buttons")));
+		Assert.DoesNotContain("Attack", screenText.Split('\n').First(l => l.StartsWith("buttons")));
+		Run("axis 0 1", "wait 12.1");
+		Assert.Equal(90, Position.y);
+		Assert.InRange(Ability<Endurance>().Value, 88, 89);
+		Run("axis 0 -1", "wait 20");
+		Assert.False(Player.rb.isKinematic);
+		Assert.Contains("Fly", Show());
+		Run("tap Fly", "wait 0.1");
+		Ability<Endurance>().Value = 0;
+		Run("wait 0.1");
+		Assert.False(Player.rb.isKinematic);
+	}
+
+	[Fact]
+	public void EatingFoodHealsCountsAndTheFoodComesBack()
+	{
+		Ability<Health>().Value = 50;
+		WalkTo(GameObject.Find("Meat").transform.position, 1);
+		Run("wait 0.1");
+		GameObject meat = Ability<EatAbility>().food;
+		Run("tap Eat");
+		Assert.Equal(60, Ability<Health>().Value);
+		Assert.Contains("1/3", Show());
+		Assert.False(meat.GetComponent<MeshRenderer>().enabled);
+		Run("wait 15.1");
+		Assert.True(meat.GetComponent<MeshRenderer>().enabled);
+	}
+
+	[Fact]
+	public void SleepingAtHomeStopsTimeThenRestores()
+	{
+		Run("wait 10");
+		Ability<Sleepinness>().Value = 40;
+		Ability<Health>().Value = 20;
+		WalkTo(GameObject.Find("Nest").transform.position, 1);
+		Run("wait 0.1", "tap Sleep", "wait 2");
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
+		Assert.False(Ability<MoveAbility>().gameObject.activeSelf);
+		Run("wait 6");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(100, Ability<Sleepinness>().Value, 0);
+		Assert.Equal(70, Ability<Health>().Value, 0);
+		Assert.True(Ability<MoveAbility>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void GrabTakesFoodIntoTheMouthAndDropsIt()
+	{
+		WalkTo(GameObject.Find("Meat").transform.position, 1);
+		Run("wait 0.1", "tap Grab");
+		GrabAbility grab = Ability<GrabAbility>();
+		GameObject meat = grab.foodInMouth;
+		Assert.Equal(meat, grab.foodInMouth);
+		Assert.Equal(grab.mouth, meat.transform.parent);
+		Assert.Equal("Release", grab.buttonImage.sprite.name);
+		Assert.False(Ability<AttackAbility>().gameObject.activeSelf);
+		Run("tap Grab", "wait 0.1");
+		Assert.Null(grab.foodInMouth);
+		Assert.Null(meat.transform.parent);
+		Assert.True(Ability<AttackAbility>().gameObject.activeSelf);
+	}
+}
