@@ -165,4 +165,67 @@ public class PlayerTests : GameTest
 		Assert.Null(meat.transform.parent);
 		Assert.True(Ability<AttackAbility>().gameObject.activeSelf);
 	}
+
+	static Bot Nearest(string name)
+	{
+		return Object.FindObjectsOfType<Bot>().Where(b => b.name.StartsWith(name) && !b.isGuardian)
+			.OrderBy(b => (b.transform.position - Position).magnitude).First();
+	}
+
+	[Fact]
+	public void AttackHurtsEnemiesInReachAndKillsThemIntoCarcasses()
+	{
+		Bot stag = Nearest("Stag");
+		WalkTo(stag.transform.position, 1.5f);
+		Run("wait 0.1", "tap Attack");
+		Health health = stag.GetAbility<Health>();
+		Assert.Equal(30, health.Value);
+		Assert.Equal(0.75f, Scenes.bars["EnemyHealth"].FillAmount);
+		Assert.Contains("EnemyHealth 0.75", Show());
+		Run("tap Attack", "tap Attack", "tap Attack", "wait 0.1");
+		Assert.Equal(0, health.Value);
+		Assert.Equal("specialFood", stag.tag);
+		Assert.Equal(26, stag.gameObject.layer);
+		Assert.True(GameObject.Find("botdead").GetComponent<AudioSource>().isPlaying);
+		Assert.Contains("carcass", Show());
+	}
+
+	[Fact]
+	public void SuperAttackCostsEnduranceAndIsOffInFlight()
+	{
+		Bot stag = Nearest("Stag");
+		WalkTo(stag.transform.position, 1.5f);
+		Endurance endurance = Ability<Endurance>();
+		endurance.Value = 20;
+		Run("wait 0.1", "tap SuperAttack");
+		Assert.Equal(40, stag.GetAbility<Health>().Value);
+		endurance.Value = 100;
+		Run("tap SuperAttack");
+		Assert.Equal(15, stag.GetAbility<Health>().Value);
+		Assert.Equal(75, endurance.Value);
+		Run("tap Fly", "wait 0.1", "tap SuperAttack");
+		Assert.Contains("SuperAttack is not on the screen", screen.ToString());
+	}
+
+	[Fact]
+	public void HitsHurtWithAFlashKillAlliesSometimesAndDeathLosesUntilResurrect()
+	{
+		PlayerPrefs.SetInt("alliesCount", 3);
+		Load();
+		Bot wolf = Nearest("Wolf");
+		WalkTo(wolf.transform.position, 3);
+		Health health = Ability<Health>();
+		for (int i = 0; i < 100 && health.Value == 100; i++) Run("wait 0.1");
+		Assert.Equal(95, health.Value);
+		Assert.True(UIController.Instance.damageFader.color.a > 0.5f);
+		int ads = GBNHZshow.Instance.shown;
+		while (health.Value > 0) health.ApplyDamage(1, true);
+		Assert.InRange(Ability<GetAllysAbility>().allies.Count(a => a.GetAbility<Health>().Value > 0), 0, 2);
+		Assert.Equal(GameManager.GameState.Lose, GameManager.Instance.state);
+		Assert.False(Ability<MoveAbility>().gameObject.activeSelf);
+		Assert.Equal(ads + 1, GBNHZshow.Instance.shown);
+		Run("tap Resurrect", "wait 0.1");
+		Assert.Equal(100, health.Value);
+		Assert.True(Ability<MoveAbility>().gameObject.activeSelf);
+	}
 }
