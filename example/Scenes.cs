@@ -220,7 +220,7 @@ public static class Scenes
 		Active<EatAbility>(p, hud, "Eat").trigger = ptc;
 		GrabAbility grab = Active<GrabAbility>(p, hud, "Grab");
 		grab.triggerCollider = ptc;
-		grab.mouth = Make("Mouth", p.transform, new Vector3(0, 0.5f, 1)).transform;
+		grab.mouth = Make("Mouth", p.transform, new Vector3(0, 0, 1.2f)).transform;
 		grab.buttonImage = grab.button.GetComponent<Image>();
 		grab.grabSprite = grab.buttonImage.sprite = new Sprite("Grab");
 		grab.releaseSprite = new Sprite("Release");

@@ -22,8 +22,115 @@ public class WorldTests : GameTest
 			int guardians = manager.bots.Count(b => b.isGuardian && (b.transform.position - cage.transform.position).magnitude < 6);
 			Assert.InRange(guardians, 2, 3);
 		}
-		System.Console.WriteLine(string.Join(" ", bots.Select(b => b.name + b.transform.position)));
-		System.Console.WriteLine(Object.FindObjectsOfType<EggMark>().Length);
+		Assert.InRange(Object.FindObjectsOfType<EggMark>().Length, 2, 1 + manager.wayPoints.Length);
+		Renderer[] marks = GameManager.Instance.mapMarksContainer.GetComponentsInChildren<Renderer>(true);
+		Assert.Equal(manager.allysCount, marks.Count(m => m.material.color.Equals(Color.yellow)));
+		Assert.Equal(bots.Count(b => b.GetAbility<BossAbility>() != null), marks.Count(m => m.material.color.Equals(Color.red)));
 		Assert.Equal("250", UIController.Instance.moneyText.text);
+	}
+
+	static Bot[] Bots(string name) { return Find<BotManager>().bots.Where(b => b.name.StartsWith(name)).ToArray(); }
+
+	void Kill(Bot bot)
+	{
+		for (int i = 0; i < 50 && bot.GetAbility<Health>().Value > 0; i++)
+		{
+			WalkTo(bot.transform.position, 1.5f);
+			Run("tap Attack", "wait 0.1");
+		}
+	}
+
+	// Kills the guardians of the cage and every bot that chases the player.
+	void ClearAround(Cage cage)
+	{
+		WalkTo(cage.transform.position, 2);
+		foreach (Bot bot in Find<BotManager>().bots.Where(b => b.isGuardian && (b.transform.position - cage.transform.position).magnitude < 6
+			|| b.GetAbility<AgressiveAbility>() != null && b.GetAbility<AgressiveAbility>().activated).ToArray())
+			Kill(bot);
+		WalkTo(cage.transform.position, 2);
+		Run("wait 10.5", "tap Open", "wait 2");
+	}
+
+	// Walks to the nearest cage, clears it and opens it.
+	AllyAbility FreeAnAlly()
+	{
+		Cage cage = Object.FindObjectsOfType<Cage>().OrderBy(c => (c.transform.position - Player.transform.position).magnitude).First();
+		ClearAround(cage);
+		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
+		Run("wait 3.5");
+		return cage.iAmBlocking;
+	}
+
+	[Fact]
+	public void BotsWanderChaseGiveUpAndGuardiansHoldTheirPlace()
+	{
+		Load();
+		Bot stag = Bots("Stag").First(b => !b.isGuardian);
+		Run("wait 8");
+		Assert.Contains(stag.GetAbility<PathFindAbility>().target, Find<BotManager>().wayPoints.Concat(new[] { stag.transform }));
+		Bot wolf = Bots("Wolf").First(b => !b.isGuardian);
+		AgressiveAbility agressive = wolf.GetAbility<AgressiveAbility>();
+		WalkTo(wolf.transform.position, 6);
+		Run("wait 1.1");
+		Assert.True(agressive.activated);
+		Assert.Equal(Player.transform, agressive.pathFinder.target);
+		Run("wait 3");
+		Assert.True(Ability<Health>().Value < 100);
+		WalkTo(Vector3.zero);
+		WalkTo(new Vector3(0, 0, -30));
+		Run("wait 1.1");
+		Assert.False(agressive.activated);
+		Assert.Equal(wolf.transform, agressive.pathFinder.target);
+		Bot[] guardians = Find<BotManager>().bots.Where(b => b.isGuardian).ToArray();
+		Assert.Contains(guardians, g => !g.gameObject.activeSelf);
+		WalkTo(Object.FindObjectsOfType<Cage>().First().transform.position + new Vector3(0, 0, -12));
+		Vector3[] places = guardians.Select(g => g.transform.position).ToArray();
+		Run("wait 5");
+		Assert.All(guardians, g => Assert.True(g.gameObject.activeSelf == (g.transform.position - Player.transform.position).magnitude <= 30));
+		Assert.Equal(places, guardians.Select(g => g.transform.position).ToArray());
+	}
+
+	[Fact]
+	public void NeutralBotsTurnAggressiveOnceHurtAndDeadBotsRestOnTheGround()
+	{
+		Load();
+		Bot stag = Bots("Stag").First(b => !b.isGuardian);
+		WalkTo(stag.transform.position, 1.5f);
+		Run("tap Attack", "wait 1.1");
+		Assert.True(stag.GetAbility<AgressiveAbility>().activated);
+		Kill(stag);
+		Run("tap Grab", "wait 0.1");
+		Assert.Equal(stag.gameObject, Ability<GrabAbility>().foodInMouth);
+		Run("tap Grab", "wait 0.1");
+		Assert.Equal(RigidbodyConstraints.FreezeAll, stag.GetComponent<Rigidbody>().constraints);
+		Assert.False(stag.GetComponent<CapsuleCollider>().isTrigger);
+		Assert.Equal(Find<BotManager>().maxBots, Find<BotManager>().bots.Count);
+		Run("tap Eat", "wait 1.1");
+		Assert.True(stag == null);
+		Assert.Equal(Find<BotManager>().maxBots, Find<BotManager>().bots.Count);
+	}
+
+	[Fact]
+	public void BossesKeepAStartMarker()
+	{
+		Load();
+		Bot[] bosses = Bots("Bear");
+		Transform[] markers = GameManager.Instance.mapMarksContainer.GetComponentsInChildren<Transform>(true).Where(t => t.name == "BossStartPos").ToArray();
+		Assert.Equal(bosses.Select(b => b.transform.position), markers.Select(m => m.position));
+	}
+
+	[Fact]
+	public void OpeningACageFreesTheAllyAndDamageStopsIt()
+	{
+		Load();
+		AllyAbility ally = FreeAnAlly();
+		Assert.Empty(Object.FindObjectsOfType<Cage>().Where(c => (c.transform.position - ally.transform.position).magnitude < 1));
+		Assert.True(ally.gameObject.activeSelf);
+		Cage cage = Object.FindObjectsOfType<Cage>().First();
+		ClearAround(cage);
+		Ability<Health>().ApplyDamage(1, true);
+		Run("wait 0.1");
+		Assert.False(cage.isOpening);
+		Assert.False(Scenes.bars["Progress"].gameObject.activeSelf);
 	}
 }
