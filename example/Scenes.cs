@@ -163,7 +163,7 @@ public static class Scenes
 		PlayerTriggerCollider trigger = Reach(ally.gameObject, reach);
 		AddAbility<Health>(ally.gameObject).maxValue = health;
 		AddAbility<MoveAbility>(ally.gameObject).moveSpeed = speed;
-		AddAbility<PathFindAbility>(ally.gameObject).reachDistance = 2 * reach;
+		AddAbility<PathFindAbility>(ally.gameObject).reachDistance = reach;
 		Timed<PeacefulAbility>(ally.gameObject, 4).standPossibility = standPossibility;
 		AllyAbility allyAbility = Timed<AllyAbility>(ally.gameObject, 0.5f);
 		allyAbility.triggerCollider = trigger;
@@ -381,7 +381,7 @@ public static class Scenes
 		young.transform.localScale = Vector3.one * 0.4f;
 		ChildAbility child = Timed<ChildAbility>(young.gameObject, 2);
 		child.triggerCollider = young.GetComponentInChildren<PlayerTriggerCollider>(true);
-		child.eatFoodRadius = 2;
+		child.eatFoodRadius = 1.5f;
 		CustomizeAbillity youngModel = AddAbility<CustomizeAbillity>(young.gameObject);
 		youngModel.startModel = young.GetComponentInChildren<MeshRenderer>().gameObject;
 		youngModel.customizable = new Customizable[0];
@@ -424,7 +424,7 @@ public static class Scenes
 
 		GameObject nest = Solid("Nest", new Vector3(0, 0, -8), new Vector3(3, 2, 3), "Home");
 		nest.AddComponent<home>();
-		for (int i = 0; i < 5; i++) Food("Meat", "food", new Vector3(-2.5f + i * 1.25f, 0.5f, -10.5f));
+		for (int i = 0; i < 5; i++) Food("Meat", "food", new Vector3(-1 + i * 0.5f, 0.5f, -9.5f));
 		Food("Fish", "food2", new Vector3(8, 0.5f, -8));
 		Solid("Lake", new Vector3(10, -0.5f, 2), new Vector3(6, 1, 6), "water");
 		UnityEngine.Object.Instantiate(egg, new Vector3(-8, 0, -8), Quaternion.identity);

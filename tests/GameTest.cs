@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,5 +51,49 @@ public abstract class GameTest
 			Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "axis {0} {1}", turn, local.z > 0 && Mathf.Abs(turn) < 0.5f ? Mathf.Min(1, local.z) : 0), "wait 0.04");
 		}
 		Run("axis 0 0");
+	}
+
+	protected static Bot[] Bots(string name) { return Find<BotManager>().bots.Where(b => b.name.StartsWith(name)).ToArray(); }
+
+	protected void Kill(Bot bot)
+	{
+		for (int i = 0; i < 50 && bot.GetAbility<Health>().Value > 0; i++)
+		{
+			WalkTo(bot.transform.position, 1.5f);
+			Run("tap Attack", "wait 0.1");
+		}
+	}
+
+	// Kills the guardians of the cage and every bot that chases the player.
+	protected void ClearAround(Cage cage)
+	{
+		WalkTo(cage.transform.position, 2);
+		foreach (Bot bot in Find<BotManager>().bots.Where(b => b.isGuardian && (b.transform.position - cage.transform.position).magnitude < 6
+			|| b.GetAbility<AgressiveAbility>() != null && b.GetAbility<AgressiveAbility>().activated).ToArray())
+			Kill(bot);
+		WalkTo(cage.transform.position, 2);
+		Run("wait 10.5", "tap Open", "wait 2");
+	}
+
+	// Walks to the nearest cage, clears it and opens it.
+	protected AllyAbility FreeAnAlly()
+	{
+		Cage cage = Object.FindObjectsOfType<Cage>().OrderBy(c => (c.transform.position - Player.transform.position).magnitude).First();
+		ClearAround(cage);
+		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
+		Run("wait 3.5");
+		return cage.iAmBlocking;
+	}
+
+	// Chases the ally, sprinting, until the group button takes it.
+	protected void Recruit(AllyAbility ally)
+	{
+		Run("hold Sprint");
+		for (int i = 0; i < 20 && !ally.isAlly; i++)
+		{
+			WalkTo(ally.transform.position, 1.5f);
+			Run("tap Group");
+		}
+		Run("release Sprint");
 	}
 }

@@ -208,10 +208,8 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void HitsHurtWithAFlashKillAlliesSometimesAndDeathLosesUntilResurrect()
+	public void HitsHurtWithAFlashAndDeathLosesUntilResurrect()
 	{
-		PlayerPrefs.SetInt("alliesCount", 3);
-		Load();
 		Bot wolf = Nearest("Wolf");
 		WalkTo(wolf.transform.position, 3);
 		Health health = Ability<Health>();
@@ -220,12 +218,23 @@ public class PlayerTests : GameTest
 		Assert.True(UIController.Instance.damageFader.color.a > 0.5f);
 		int ads = GBNHZshow.Instance.shown;
 		while (health.Value > 0) health.ApplyDamage(1, true);
-		Assert.InRange(Ability<GetAllysAbility>().allies.Count(a => a.GetAbility<Health>().Value > 0), 0, 2);
 		Assert.Equal(GameManager.GameState.Lose, GameManager.Instance.state);
 		Assert.False(Ability<MoveAbility>().gameObject.activeSelf);
 		Assert.Equal(ads + 1, GBNHZshow.Instance.shown);
 		Run("tap Resurrect", "wait 0.1");
 		Assert.Equal(100, health.Value);
 		Assert.True(Ability<MoveAbility>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void OneHitInTenKillsARandomAlly()
+	{
+		PlayerPrefs.SetInt("alliesCount", 3);
+		Load();
+		Health health = Ability<Health>();
+		for (int i = 0; i < 30; i++) health.ApplyDamage(1, false);
+		Assert.All(Ability<GetAllysAbility>().allies, a => Assert.Equal(60, a.GetAbility<Health>().Value));
+		for (int i = 0; i < 30; i++) health.ApplyDamage(1, true);
+		Assert.Contains(Ability<GetAllysAbility>().allies, a => a.GetAbility<Health>().Value == 0);
 	}
 }

@@ -29,38 +29,6 @@ public class WorldTests : GameTest
 		Assert.Equal("250", UIController.Instance.moneyText.text);
 	}
 
-	static Bot[] Bots(string name) { return Find<BotManager>().bots.Where(b => b.name.StartsWith(name)).ToArray(); }
-
-	void Kill(Bot bot)
-	{
-		for (int i = 0; i < 50 && bot.GetAbility<Health>().Value > 0; i++)
-		{
-			WalkTo(bot.transform.position, 1.5f);
-			Run("tap Attack", "wait 0.1");
-		}
-	}
-
-	// Kills the guardians of the cage and every bot that chases the player.
-	void ClearAround(Cage cage)
-	{
-		WalkTo(cage.transform.position, 2);
-		foreach (Bot bot in Find<BotManager>().bots.Where(b => b.isGuardian && (b.transform.position - cage.transform.position).magnitude < 6
-			|| b.GetAbility<AgressiveAbility>() != null && b.GetAbility<AgressiveAbility>().activated).ToArray())
-			Kill(bot);
-		WalkTo(cage.transform.position, 2);
-		Run("wait 10.5", "tap Open", "wait 2");
-	}
-
-	// Walks to the nearest cage, clears it and opens it.
-	AllyAbility FreeAnAlly()
-	{
-		Cage cage = Object.FindObjectsOfType<Cage>().OrderBy(c => (c.transform.position - Player.transform.position).magnitude).First();
-		ClearAround(cage);
-		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
-		Run("wait 3.5");
-		return cage.iAmBlocking;
-	}
-
 	[Fact]
 	public void BotsWanderChaseGiveUpAndGuardiansHoldTheirPlace()
 	{
