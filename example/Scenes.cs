@@ -424,7 +424,7 @@ public static class Scenes
 
 		GameObject nest = Solid("Nest", new Vector3(0, 0, -8), new Vector3(3, 2, 3), "Home");
 		nest.AddComponent<home>();
-		for (int i = 0; i < 5; i++) Food("Meat", "food", new Vector3(-1 + i * 0.5f, 0.5f, -9.5f));
+		for (int i = 0; i < 5; i++) Food("Meat", "food", nest.transform.position + new Vector3(Mathf.Cos(i * 1.25f), 0.5f, (float)Math.Sin(i * 1.25f)));
 		Food("Fish", "food2", new Vector3(8, 0.5f, -8));
 		Solid("Lake", new Vector3(10, -0.5f, 2), new Vector3(6, 1, 6), "water");
 		UnityEngine.Object.Instantiate(egg, new Vector3(-8, 0, -8), Quaternion.identity);

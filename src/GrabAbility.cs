@@ -173,7 +173,8 @@ public class GrabAbility : ActiveAbility
                 }
             }
         }
-        return base.CheckItem(item);
+        // True only for the current target, so the rescans after a drop go on to the next item.
+        return food == item;
     }
 
     public override void UncheckItem(GameObject item)

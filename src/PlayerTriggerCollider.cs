@@ -12,6 +12,8 @@ public class PlayerTriggerCollider : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
+        // Destroyed objects never leave by themselves.
+        collidedObjects.RemoveAll(o => o == null);
         GameObject item = other.gameObject;
         if (!collidedObjects.Contains(item))
         {
@@ -25,7 +27,7 @@ public class PlayerTriggerCollider : MonoBehaviour
 
     public void OnTriggerExit(Collider other)
     {
-        collidedObjects.Remove(other.gameObject);
+        collidedObjects.RemoveAll(o => o == null || o == other.gameObject);
         foreach (Ability checker in itemCheckers.ToArray())
         {
             checker.UncheckItem(other.gameObject);

@@ -55,4 +55,88 @@ public class FamilyTests : GameTest
 		Run("wait 0.1");
 		Assert.True(mark == null);
 	}
+
+	// Puts the saved ally in the nest, brings the egg lying near it and waits for the young.
+	AllyAbility MakeYoung()
+	{
+		PlayerPrefs.SetInt("alliesCount", 1);
+		PlayerPrefs.SetInt("currentMission", 2);
+		Load();
+		AllyAbility female = Ability<GetAllysAbility>().allies.Single();
+		WalkTo(Nest, 1);
+		Run("wait 0.1", "tap MakeChild");
+		WalkTo(GameObject.Find("Egg(Clone)").transform.position, 1);
+		Run("wait 0.1", "tap Grab");
+		WalkTo(Nest, 1);
+		Run("wait 0.1", "tap MakeChild", "wait 6.5");
+		return female;
+	}
+
+	[Fact]
+	public void BreedingPutsAFemaleInTheNestAndAnEggMakesTheYoung()
+	{
+		PlayerPrefs.SetInt("alliesCount", 1);
+		PlayerPrefs.SetInt("currentMission", 2);
+		Load();
+		AllyAbility female = Ability<GetAllysAbility>().allies.Single();
+		WalkTo(Nest, 1);
+		Run("wait 0.1", "tap MakeChild");
+		Assert.Equal(Nest.x, female.transform.position.x);
+		Assert.True(female.GetAbility<FlyAbility>().isInNest);
+		Assert.False(female.GetAbility<MoveAbility>().gameObject.activeSelf);
+		Assert.NotNull(GameObject.Find("Hearts(Clone)"));
+		Assert.Contains("Bring an egg to the nest 0/1", Show());
+		WalkTo(GameObject.Find("Egg(Clone)").transform.position, 1);
+		Run("wait 0.1", "tap Grab");
+		WalkTo(Nest, 1);
+		Run("wait 0.1", "tap MakeChild", "wait 6.5");
+		Assert.Equal(2, Object.FindObjectsOfType<ChildAbility>().Length);
+		Assert.Empty(Ability<GetAllysAbility>().allies);
+		Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));
+		Assert.True(Scenes.bars["ChildsTimer"].gameObject.activeSelf);
+		Assert.Equal("350", UIController.Instance.moneyText.text);
+		Assert.Contains("Feed your young until they grow 0/1", Show());
+	}
+
+	[Fact]
+	public void FeedingTheYoungFiveTimesGrowsThemAndAGrownYoungJoins()
+	{
+		MakeYoung();
+		ChildAbility[] young = Object.FindObjectsOfType<ChildAbility>();
+		Run("wait 5");
+		Assert.All(young, y => Assert.Equal(0.25f, y.GetAbility<MoveAbility>().speedMultiplyer));
+		Assert.All(young, y => Assert.InRange((y.transform.position - Nest).magnitude, 0, 3));
+		WalkTo(Nest + new Vector3(0, 0, 6));
+		WalkTo(Nest, 1);
+		for (int i = 0; i < 5; i++) Run("wait 0.1", "tap Grab", "wait 0.1", "tap Grab");
+		Assert.All(young, y => Assert.False(y.gameObject.activeSelf));
+		Assert.All(young, y => Assert.Equal(0.75f, y.animal.transform.localScale.x));
+		Assert.All(young, y => Assert.Equal(1, y.GetAbility<MoveAbility>().speedMultiplyer));
+		Assert.Equal(2, PlayerPrefs.GetInt("grownChildsCount"));
+		Assert.Equal(young[1].animal.transform.position.ToString(), PlayerPrefs.GetString("grownChild_1"));
+		Assert.Contains("Take a grown young into your group 0/1", Show());
+		Recruit(young[0].GetAbility<AllyAbility>());
+		Assert.Equal(1, PlayerPrefs.GetInt("childsCount"));
+		Assert.Equal(1, PlayerPrefs.GetInt("grownChildsCount"));
+		Assert.Equal(GameManager.GameState.Win, GameManager.Instance.state);
+		Load();
+		Bot[] back = Bots("Young");
+		Assert.Equal(2, back.Length);
+		Assert.Single(Ability<GetAllysAbility>().allies, a => a.GetAbility<ChildAbility>() != null);
+		Assert.Contains(back, b => b.transform.position.ToString() == PlayerPrefs.GetString("grownChild_0") && !b.GetAbility<AllyAbility>().isAlly);
+	}
+
+	[Fact]
+	public void YoungStarveAfterNinetySecondsWithoutFood()
+	{
+		AllyAbility female = MakeYoung();
+		ChildAbility[] young = Object.FindObjectsOfType<ChildAbility>();
+		Run("wait 45");
+		Assert.Equal(0.5f, Scenes.bars["ChildsTimer"].FillAmount, 1);
+		Run("wait 46");
+		Assert.All(young, y => Assert.Equal(0, y.GetAbility<Health>().Value));
+		Assert.True(female == null);
+		Assert.Equal("All your childs starved to death.", GameManager.Instance.infoText.text);
+		Assert.False(Scenes.bars["ChildsTimer"].gameObject.activeSelf);
+	}
 }

@@ -85,14 +85,17 @@ public abstract class GameTest
 		return cage.iAmBlocking;
 	}
 
-	// Chases the ally, sprinting, until the group button takes it.
+	// Chases the ally, sprinting, until the group button is there to tap.
 	protected void Recruit(AllyAbility ally)
 	{
 		Run("hold Sprint");
-		for (int i = 0; i < 20 && !ally.isAlly; i++)
+		for (int i = 0; i < 20; i++)
 		{
+			WalkTo(ally.transform.position + new Vector3(6, 0, 0));
 			WalkTo(ally.transform.position, 1.5f);
+			int said = screen.GetStringBuilder().Length;
 			Run("tap Group");
+			if (screen.GetStringBuilder().Length == said) break;
 		}
 		Run("release Sprint");
 	}
