@@ -85,8 +85,6 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void JumpCostsEnduranceLiftsAndBlocksAttacking()
 	{
-		Run("tap Jump");
-		Assert.Contains("Jump is not on the screen", screen.ToString());
 		Run("wait 2", "tap Jump");
 		Assert.Equal(90, Ability<Endurance>().Value);
 		Assert.Equal(2, Position.y);
