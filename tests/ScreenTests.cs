@@ -124,4 +124,65 @@ public class ScreenTests : GameTest
 		Assert.Equal(3, Ability<Health>().level);
 		Assert.Equal(200, Ability<Health>().maxValue);
 	}
+
+	[Fact]
+	public void SkinsAreBoughtWhenTheMoneyAllowsPutOnAndKept()
+	{
+		PlayerPrefs.SetInt("scores", 400);
+		Load();
+		CustomizeAbillity customize = Ability<CustomizeAbillity>();
+		int events = LANRIDORFlurry.Instance.events.Count;
+		Run("tap Shop", "wait 0.02", "tap Skin2");
+		Assert.Contains("not enough money", Show());
+		Assert.Equal(0, customize.selected);
+		Run("tap NoMoneyOk", "tap Skin1");
+		Assert.Contains("Skin1 Golden Selected", Show());
+		Assert.Contains("Skin0 Brown Select\n", screen.ToString().Replace("\r", ""));
+		Assert.Equal("Golden", customize.startModel.GetComponent<Renderer>().material.name);
+		Assert.Equal("100", UIController.Instance.moneyText.text);
+		Assert.Equal(new[] { "Skin2", "Skin1" }, LANRIDORFlurry.Instance.events.Skip(events));
+		Run("tap Skin0", "tap Skin1");
+		Assert.Equal("100", UIController.Instance.moneyText.text);
+		Load();
+		Assert.Equal(1, Ability<CustomizeAbillity>().selected);
+		Assert.Equal("Golden", Ability<CustomizeAbillity>().startModel.GetComponent<Renderer>().material.name);
+		PlayerPrefs.SetInt("scores", 600);
+		Load();
+		Run("tap Shop", "tap Skin2");
+		Assert.Equal("BlackGriffin(Clone)", Ability<CustomizeAbillity>().startModel.name);
+	}
+
+	[Fact]
+	public void AdsShowOnEveryThirdPauseSeventhMapAndAfterQuietTime()
+	{
+		PlayerPrefs.SetInt("currentMission", 6);
+		PlayerPrefs.SetInt("mapOpensCount", 5);
+		Load();
+		int ads = Ads;
+		Run("tap Pause", "tap Resume", "tap Pause", "tap Resume");
+		Assert.Equal(ads, Ads);
+		Run("tap Pause", "tap Resume", "tap Map", "tap CloseMap");
+		Assert.Equal(ads + 1, Ads);
+		Run("tap Map", "tap CloseMap");
+		Assert.Equal(ads + 2, Ads);
+		Assert.Equal(0, PlayerPrefs.GetInt("mapOpensCount"));
+		Run("wait 149");
+		Assert.Equal(ads + 2, Ads);
+		Run("wait 1.1");
+		Assert.Equal(ads + 3, Ads);
+	}
+
+	[Fact]
+	public void MenuCountersShowTheSavedValuesAndTodaysReward()
+	{
+		PlayerPrefs.SetInt("scores", 120);
+		PlayerPrefs.SetInt("crystals", 5);
+		PlayerPrefs.SetInt("xp", 7);
+		Load("Menu");
+		Assert.Equal("Scores: 120\nCrystals: 5\nXp: 7\ndaily reward: Day1\n", Show().Replace("\r", ""));
+		Load();
+		Manager.AddMoney(30);
+		Run("wait 0.1");
+		Assert.Equal("150", GameObject.Find("Scores").GetComponent<UnityEngine.UI.Text>().text);
+	}
 }

@@ -101,4 +101,40 @@ public class WorldTests : GameTest
 		Assert.False(cage.isOpening);
 		Assert.False(Scenes.bars["Progress"].gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void SkyExposureAndAmbientFollowTheDay()
+	{
+		Load();
+		Run("wait 240");
+		float exposure = 0.8f + 0.3f * Mathf.Cos(Time.time * Mathf.PI / 360);
+		Assert.Equal(exposure, RenderSettings.skybox.GetFloat("_Exposure"), 3);
+		Assert.Equal(exposure, RenderSettings.ambientIntensity, 3);
+		Assert.True(exposure < 0.7f);
+	}
+
+	[Fact]
+	public void AnEggsMarkStaysPinnedUnderTheEgg()
+	{
+		Load();
+		GameObject egg = GameObject.Find("Egg(Clone)");
+		Transform mark = egg.GetComponentInChildren<EggMark>().transform;
+		WalkTo(egg.transform.position, 1);
+		Run("wait 0.1", "tap Grab", "axis 0 1", "tap Fly", "wait 1", "axis 0 0", "wait 0.1");
+		Assert.True(egg.transform.position.y > 5);
+		Assert.Equal(0, (egg.transform.position.XZ(new Vector3(0, -0.5f, 0)) - mark.position).magnitude, 3);
+		Assert.Equal(0, (mark.rotation * Vector3.forward - new Vector3(0, -1, 0)).magnitude, 3);
+	}
+
+	[Fact]
+	public void ADelayedDeactivatorKeepsItsAbilityOffUntilItIsDestroyed()
+	{
+		Load();
+		GameObject unlock = GameObject.Find("JumpUnlock");
+		Assert.False(Ability<JumpAbility>().gameObject.activeSelf);
+		Assert.DoesNotContain("Jump", Show());
+		Run("wait 2");
+		Assert.True(unlock == null);
+		Assert.Contains("Jump", Show());
+	}
 }
