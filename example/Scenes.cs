@@ -17,8 +17,13 @@ public static class Scenes
 	public static readonly Dictionary<string, StatBar> bars = new Dictionary<string, StatBar>();
 	public static readonly Dictionary<string, Action<bool>> holds = new Dictionary<string, Action<bool>>();
 
+	const int LanderLayer = 8, GroundLayer = 9;
+
 	public static void Register()
 	{
+		// Feet touch only the ground.
+		for (int layer = 0; layer < 32; layer++)
+			if (layer != GroundLayer) Physics.IgnoreLayerCollision(LanderLayer, layer);
 		Host.RegisterScene("Menu", BuildMenu);
 		Host.RegisterScene("Game", BuildGame);
 	}
@@ -105,6 +110,7 @@ public static class Scenes
 	{
 		Lander lander = AddAbility<Lander>(animal);
 		lander.type = PassiveAbility.RefreshType.None;
+		lander.gameObject.layer = LanderLayer;
 		SphereCollider feet = lander.gameObject.AddComponent<SphereCollider>();
 		feet.isTrigger = true;
 		feet.radius = 0.2f;
@@ -183,7 +189,7 @@ public static class Scenes
 		Make("DayAndNight").AddComponent<DayAndNight>();
 		foreach (string sound in new[] { "botGethit", "botdead", "griffin_fly_2", "griffin_fly_liftup", "Eagle_super_attack" })
 			Make(sound).AddComponent<AudioSource>();
-		Solid("Ground", new Vector3(0, -0.5f, 0), new Vector3(400, 1, 400), "Ground");
+		Solid("Ground", new Vector3(0, -0.5f, 0), new Vector3(400, 1, 400), "Ground").layer = GroundLayer;
 		Transform marks = Make("MapMarks").transform;
 		// The player wakes before the screen, whose shop switches abilities off.
 		Player player = Body<Player>("Player", Animal.Side.Ally, "Player");

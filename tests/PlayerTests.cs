@@ -93,8 +93,16 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void FlyClimbsToTheCapDrainsEnduranceAndLands()
+	public void FlyClimbsToTheCapDrainsEnduranceAndLandsWithTheAllies()
 	{
+		PlayerPrefs.SetInt("alliesCount", 1);
+		Load();
+		Rigidbody ally = Ability<GetAllysAbility>().allies.Single().animal.GetComponent<Rigidbody>();
+		Run("tap Fly", "wait 0.1");
+		Assert.True(ally.isKinematic);
+		Run("axis 0 -1", "wait 1", "axis 0 0");
+		Assert.False(Player.rb.isKinematic);
+		Assert.False(ally.isKinematic);
 		Run("tap Fly");
 		Assert.True(Player.rb.isKinematic);
 		Assert.False(Player.rb.useGravity);
@@ -138,6 +146,7 @@ public class PlayerTests : GameTest
 		WalkTo(GameObject.Find("Nest").transform.position, 1);
 		Run("wait 0.1", "tap Sleep", "wait 2");
 		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(Color.black.ToString(), UIController.Instance.fader.color.ToString());
 		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
 		Assert.False(Ability<MoveAbility>().gameObject.activeSelf);
 		Run("wait 6");
@@ -234,5 +243,61 @@ public class PlayerTests : GameTest
 		Assert.All(Ability<GetAllysAbility>().allies, a => Assert.Equal(60, a.GetAbility<Health>().Value));
 		for (int i = 0; i < 30; i++) health.ApplyDamage(1, true);
 		Assert.Contains(Ability<GetAllysAbility>().allies, a => a.GetAbility<Health>().Value == 0);
+	}
+
+	[Fact]
+	public void StatsClampAndCrossTheLowValueOnce()
+	{
+		Satiety satiety = Ability<Satiety>();
+		satiety.Value = 150;
+		Assert.Equal(100, satiety.Value);
+		satiety.Value = -3;
+		Assert.Equal(0, satiety.Value);
+		Endurance endurance = Ability<Endurance>();
+		endurance.Value = 10;
+		endurance.Value = 5;
+		Assert.Equal(0.5f, Ability<MoveAbility>().speedMultiplyer);
+		endurance.Value = 50;
+		endurance.Value = 60;
+		Assert.Equal(1, Ability<MoveAbility>().speedMultiplyer);
+	}
+
+	void Eat(string at, float health, float satiety)
+	{
+		WalkTo(GameObject.Find(at).transform.position, 1);
+		Run("wait 0.1");
+		float healthBefore = Ability<Health>().Value, satietyBefore = Ability<Satiety>().Value;
+		Run("tap Eat");
+		Assert.Equal(health, Ability<Health>().Value - healthBefore, 3);
+		Assert.Equal(satiety, Ability<Satiety>().Value - satietyBefore, 3);
+	}
+
+	[Fact]
+	public void EachFoodGivesItsOwnAndCarcassesGoForGood()
+	{
+		Ability<Health>().Value = 10;
+		Ability<Satiety>().Value = 10;
+		Eat("Fish", 20, 0);
+		Eat("Lake", 2, 2);
+		Bot stag = Nearest("Stag");
+		WalkTo(stag.transform.position, 1.5f);
+		Run("tap Attack", "tap Attack", "tap Attack", "tap Attack");
+		Eat(stag.name, 25, 25);
+		Run("wait 20");
+		Assert.True(stag == null);
+		Assert.DoesNotContain("Eat", Show());
+	}
+
+	[Fact]
+	public void BossCarcassesCannotBeGrabbed()
+	{
+		Bot bear = Nearest("Bear");
+		WalkTo(bear.transform.position, 1.5f);
+		for (int i = 0; i < 12; i++) Run("tap Attack");
+		Run("wait 0.1");
+		Assert.Equal("specialFood", bear.tag);
+		string buttons = Show().Split('\n').First(l => l.StartsWith("buttons"));
+		Assert.Contains("Eat", buttons);
+		Assert.DoesNotContain("Grab", buttons);
 	}
 }

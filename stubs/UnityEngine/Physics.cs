@@ -135,6 +135,21 @@ namespace UnityEngine
 	public static class Physics
 	{
 		internal static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
+		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+
+		// The layer collision matrix: colliders on such layers get no trigger messages.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			int pair = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+			if (ignore) ignoredLayers.Add(pair);
+			else ignoredLayers.Remove(pair);
+		}
+
+		static bool Collide(Collider a, Collider b)
+		{
+			int x = a.gameObject.layer, y = b.gameObject.layer;
+			return !ignoredLayers.Contains(Math.Min(x, y) * 32 + Math.Max(x, y));
+		}
 
 		// How far along the segment from a to b a sphere of the radius first touches the shape, or -1.
 		static float Sweep(Vector3 a, Vector3 b, float radius, Collider shape)
@@ -207,7 +222,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Length; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if ((a.isTrigger || b.isTrigger) && body[i] != body[j] && Overlap(a, b)) now.Add(Tuple.Create(a, b));
+					if ((a.isTrigger || b.isTrigger) && body[i] != body[j] && Collide(a, b) && Overlap(a, b)) now.Add(Tuple.Create(a, b));
 				}
 			}
 			Tuple<Collider, Collider>[] left = contacts.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live && p.Item1.Body != p.Item2.Body).ToArray();
