@@ -56,40 +56,43 @@ public class FamilyTests : GameTest
 		Assert.True(mark == null);
 	}
 
-	// Puts the saved ally in the nest, brings the egg lying near it and waits for the young.
-	AllyAbility MakeYoung()
+	// Puts the saved ally in the nest as the female.
+	AllyAbility PutFemaleInNest()
 	{
 		PlayerPrefs.SetInt("alliesCount", 1);
 		PlayerPrefs.SetInt("currentMission", 2);
 		Load();
-		AllyAbility female = Ability<GetAllysAbility>().allies.Single();
 		WalkTo(Nest, 1);
 		Run("wait 0.1", "tap MakeChild");
+		return Ability<GetAllysAbility>().allies.Single();
+	}
+
+	// Brings the egg lying near the nest and waits for the young.
+	void BringTheEgg()
+	{
 		WalkTo(GameObject.Find("Egg(Clone)").transform.position, 1);
 		Run("wait 0.1", "tap Grab");
 		WalkTo(Nest, 1);
 		Run("wait 0.1", "tap MakeChild", "wait 6.5");
+	}
+
+	AllyAbility MakeYoung()
+	{
+		AllyAbility female = PutFemaleInNest();
+		BringTheEgg();
 		return female;
 	}
 
 	[Fact]
 	public void BreedingPutsAFemaleInTheNestAndAnEggMakesTheYoung()
 	{
-		PlayerPrefs.SetInt("alliesCount", 1);
-		PlayerPrefs.SetInt("currentMission", 2);
-		Load();
-		AllyAbility female = Ability<GetAllysAbility>().allies.Single();
-		WalkTo(Nest, 1);
-		Run("wait 0.1", "tap MakeChild");
+		AllyAbility female = PutFemaleInNest();
 		Assert.Equal(Nest.x, female.transform.position.x);
 		Assert.True(female.GetAbility<FlyAbility>().isInNest);
 		Assert.False(female.GetAbility<MoveAbility>().gameObject.activeSelf);
 		Assert.NotNull(GameObject.Find("Hearts(Clone)"));
 		Assert.Contains("Bring an egg to the nest 0/1", Show());
-		WalkTo(GameObject.Find("Egg(Clone)").transform.position, 1);
-		Run("wait 0.1", "tap Grab");
-		WalkTo(Nest, 1);
-		Run("wait 0.1", "tap MakeChild", "wait 6.5");
+		BringTheEgg();
 		Assert.Equal(2, Object.FindObjectsOfType<ChildAbility>().Length);
 		Assert.Empty(Ability<GetAllysAbility>().allies);
 		Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));

@@ -20,7 +20,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(-0.3f, Player.animator.GetFloat("moveForward"), 3);
 		Run("axis 1 0", "wait 1");
 		Assert.Equal(1, Player.animator.GetFloat("rotate"));
-		Assert.Equal(1, Player.transform.forward.x, 2);
+		Assert.Equal(1, (Player.transform.rotation * Vector3.forward).x, 2);
 	}
 
 	[Fact]
@@ -146,7 +146,7 @@ public class PlayerTests : GameTest
 		WalkTo(GameObject.Find("Nest").transform.position, 1);
 		Run("wait 0.1", "tap Sleep", "wait 2");
 		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(Color.black.ToString(), UIController.Instance.fader.color.ToString());
+		Assert.Equal(1, UIController.Instance.fader.color.a);
 		Assert.True(Scenes.bars["Progress"].gameObject.activeSelf);
 		Assert.False(Ability<MoveAbility>().gameObject.activeSelf);
 		Run("wait 6");

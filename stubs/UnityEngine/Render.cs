@@ -48,7 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial { get { return shared; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -84,7 +83,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
 	}
 }
