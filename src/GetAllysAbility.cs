@@ -132,7 +132,8 @@ public class GetAllysAbility : ActiveAbility
             // Falls back to any other unrecruited animal still in range.
             foreach (Object activator in activators)
             {
-                var allyab = activator as AllyAbility;
+                GameObject other = activator as GameObject;
+                var allyab = other != null ? other.GetComponent<Animal>().GetAbility<AllyAbility>() : null;
                 if (allyab != null && !allyab.isAlly)
                 {
                     ally = allyab;

@@ -56,6 +56,22 @@ public class FamilyTests : GameTest
 		Assert.True(mark == null);
 	}
 
+	[Fact]
+	public void WhenOneFreeAnimalLeavesTheGroupButtonTakesTheOther()
+	{
+		PlayerPrefs.SetInt("grownChildsCount", 2);
+		PlayerPrefs.SetString("grownChild_0", "(0.0, 0.0, 4.0)");
+		PlayerPrefs.SetString("grownChild_1", "(1.0, 0.0, 4.0)");
+		Load();
+		Bot[] young = Bots("Young");
+		WalkTo(new Vector3(0.5f, 0, 3));
+		Run("wait 0.1");
+		Assert.Contains("Group", Show());
+		Ability<GetAllysAbility>().UncheckItem(young[0].gameObject);
+		Run("tap Group");
+		Assert.True(young[1].GetAbility<AllyAbility>().isAlly);
+	}
+
 	// Puts the saved ally in the nest as the female.
 	AllyAbility PutFemaleInNest()
 	{

@@ -88,14 +88,22 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void OpeningACageFreesTheAllyAndDamageStopsIt()
+	public void OpeningACageFreesTheAlly()
 	{
 		Load();
 		AllyAbility ally = FreeAnAlly();
 		Assert.Empty(Object.FindObjectsOfType<Cage>().Where(c => (c.transform.position - ally.transform.position).magnitude < 1));
 		Assert.True(ally.gameObject.activeSelf);
-		Cage cage = Object.FindObjectsOfType<Cage>().First();
+	}
+
+	[Fact]
+	public void DamageInTheLastTenSecondsStopsTheOpening()
+	{
+		Load();
+		Cage cage = Object.FindObjectsOfType<Cage>().OrderBy(c => c.transform.position.magnitude).First();
 		ClearAround(cage);
+		Assert.True(cage.isOpening);
+		Run("tap Pause", "wait 20", "tap Resume");
 		Ability<Health>().ApplyDamage(1, true);
 		Run("wait 0.1");
 		Assert.False(cage.isOpening);
