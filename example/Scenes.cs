@@ -131,7 +131,7 @@ public static class Scenes
 		return animal;
 	}
 
-	static void Statbar(StatAbility stat, StatBar bar, float max, params int[] perLevel)
+	static void Stat(StatAbility stat, StatBar bar, float max, params int[] perLevel)
 	{
 		stat.statBar = bar;
 		stat.maxValue = max;
@@ -214,12 +214,12 @@ public static class Scenes
 		Lander(p);
 		Health health = AddAbility<Health>(p);
 		health.type = PassiveAbility.RefreshType.None;
-		Statbar(health, MakeBar("Health", hud), 100, 100, 130, 160, 200);
-		Statbar(AddAbility<Satiety>(p), MakeBar("Satiety", hud), 100);
+		Stat(health, MakeBar("Health", hud), 100, 100, 130, 160, 200);
+		Stat(AddAbility<Satiety>(p), MakeBar("Satiety", hud), 100);
 		Endurance endurance = AddAbility<Endurance>(p);
-		Statbar(endurance, MakeBar("Endurance", hud), 100, 100, 130, 160, 200);
+		Stat(endurance, MakeBar("Endurance", hud), 100, 100, 130, 160, 200);
 		endurance.lowValue = 20;
-		Statbar(AddAbility<Sleepinness>(p), MakeBar("Sleepiness", hud), 100);
+		Stat(AddAbility<Sleepinness>(p), MakeBar("Sleepiness", hud), 100);
 		SleepAbility sleep = Active<SleepAbility>(p, hud, "Sleep");
 		sleep.triggerCollider = ptc;
 		sleep.sleepSprite = new Sprite("Sleep");
