@@ -46,8 +46,10 @@ public class ScreenTests : GameTest
 		Assert.True(GameObject.Find("griffin_fly_liftup").GetComponent<AudioSource>().isPlaying);
 		PlayerPrefs.SetInt("alliesCount", 2);
 		PlayerPrefs.SetInt("currentMission", 3);
+		PlayerPrefs.SetInt("childsCount", 1);
 		Run("tap Restart");
 		Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));
+		Assert.Equal(0, PlayerPrefs.GetInt("childsCount"));
 		Assert.Equal(0, PlayerPrefs.GetInt("currentMission"));
 		Assert.Equal(1, Time.timeScale);
 		Run("wait 0.1", "tap Pause", "tap MainMenu");
@@ -123,6 +125,19 @@ public class ScreenTests : GameTest
 		Load();
 		Assert.Equal(3, Ability<Health>().level);
 		Assert.Equal(200, Ability<Health>().maxValue);
+	}
+
+	[Fact]
+	public void EachSkinKeepsItsOwnLevelsFromItsStartingLevel()
+	{
+		PlayerPrefs.SetInt("scores", 1400);
+		Load();
+		Run("tap Shop", "tap Upgrade0", "tap Upgrade0", "tap Upgrade0", "wait 0.02", "tap Skin2", "tap CloseShop", "tap Shop");
+		Assert.Contains("HealthRow level 1 price 200", Show());
+		Run("tap Upgrade0");
+		Assert.Equal(2, PlayerPrefs.GetInt("Ability_Health_level2"));
+		Assert.Equal(3, PlayerPrefs.GetInt("Ability_Health_level0"));
+		Assert.Equal("0", UIController.Instance.moneyText.text);
 	}
 
 	[Fact]
