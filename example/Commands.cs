@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -36,7 +37,11 @@ public static class Commands
 				if (button == null || !button.interactable)
 					output.WriteLine(name + (button == null ? " is not on the screen" : " is greyed out"));
 				else if (words[0] == "tap")
+				{
 					button.onClick.Invoke();
+					// As in Unity, the frame after a tap runs before the next input: a scene it loaded has started.
+					Host.Wait(Host.FrameTime);
+				}
 				else
 					Scenes.holds[name](true);
 				break;
@@ -65,6 +70,15 @@ public static class Commands
 		return item != null ? "Skin" + item.index : button.name;
 	}
 
+	static readonly Dictionary<string, Color> colours = new Dictionary<string, Color>
+	{
+		{ "white", Color.white }, { "yellow", Color.yellow }, { "red", Color.red }, { "green", Color.green }
+	};
+
+	static string Colour(Color c) { return colours.FirstOrDefault(p => p.Value.Equals(c)).Key ?? "other"; }
+
+	static string F2(float value) { return value.ToString("F2", CultureInfo.InvariantCulture); }
+
 	static Button FindButton(string name)
 	{
 		return UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => Name(b) == name);
@@ -85,9 +99,12 @@ public static class Commands
 			+ (gm.noMoneyPanel.activeSelf ? ", not enough money" : "") + (gm.state == GameManager.GameState.Win ? ", stars " + gm.starsEnabled.Count(s => s.activeSelf) : ""));
 		output.WriteLine("info: " + gm.infoText.text);
 		output.WriteLine("mission: " + MissionManager.Instance.missionText.text);
-		output.WriteLine("bars: " + string.Join(", ", Scenes.bars.Where(b => b.Value.gameObject.activeInHierarchy)
-			.Select(b => b.Key + " " + b.Value.FillAmount.ToString("F2", CultureInfo.InvariantCulture))));
-		output.WriteLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Select(b => Name(b) + (b.interactable ? "" : "(grey)"))));
+		output.WriteLine("bars: " + string.Join(", ", Scenes.bars.Where(b => b.Value.gameObject.activeInHierarchy).Select(b => b.Key + " " + F2(b.Value.FillAmount))));
+		output.WriteLine("screen: fade " + F2(UIController.Instance.fader.color.a) + ", damage flash " + F2(UIController.Instance.damageFader.color.a)
+			+ ", sky exposure " + F2(RenderSettings.skybox.GetFloat("_Exposure")) + ", ambient " + F2(RenderSettings.ambientIntensity));
+		// A button's image is named where it has one: Grab shows Grab, Release or Feed.
+		output.WriteLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Select(b => Name(b)
+			+ (b.GetComponent<Image>()?.sprite != null ? "[" + b.GetComponent<Image>().sprite.name + "]" : "") + (b.interactable ? "" : "(grey)"))));
 		GrabAbility grab = player.GetAbility<GrabAbility>();
 		output.WriteLine("player at " + player.transform.position + (player.rb.isKinematic ? " flying" : "") + ", "
 			+ string.Join(", ", player.abilities.OfType<StatAbility>().Select(s => s.GetType().Name + " " + Math.Round(s.Value) + "/" + s.maxValue))
@@ -97,7 +114,15 @@ public static class Commands
 		{
 			Health health = animal.GetAbility<Health>();
 			output.WriteLine("  " + animal.name + " " + animal.side + (animal.CompareTag("specialFood") ? " carcass" : " " + Math.Round(health.Value) + "/" + health.maxValue)
-				+ " at " + Vector3.Distance(animal.transform.position, player.transform.position).ToString("F1", CultureInfo.InvariantCulture));
+				+ " at " + Vector3.Distance(animal.transform.position, player.transform.position).ToString("F1", CultureInfo.InvariantCulture)
+				+ " " + animal.transform.position + (animal.GetComponent<Rigidbody>().isKinematic ? " flying" : ""));
+		}
+		if (gm.state == GameManager.GameState.Map)
+		{
+			foreach (Renderer mark in gm.mapMarksContainer.GetComponentsInChildren<Renderer>())
+				output.WriteLine("  mark " + mark.name + " " + Colour(mark.material.color) + " at " + mark.transform.position);
+			foreach (EggMark mark in UnityEngine.Object.FindObjectsOfType<EggMark>())
+				output.WriteLine("  mark egg at " + mark.transform.position);
 		}
 		if (gm.state == GameManager.GameState.Shop)
 		{

@@ -209,7 +209,7 @@ public class PlayerTests : GameTest
 		endurance.Value = 100;
 		Run("tap SuperAttack");
 		Assert.Equal(15, stag.GetAbility<Health>().Value);
-		Assert.Equal(75, endurance.Value);
+		Assert.Equal(75, endurance.Value, 0);
 		Run("tap Fly", "wait 0.1", "tap SuperAttack");
 		Assert.Contains("SuperAttack is not on the screen", screen.ToString());
 	}
@@ -268,8 +268,8 @@ public class PlayerTests : GameTest
 		Run("wait 0.1");
 		float healthBefore = Ability<Health>().Value, satietyBefore = Ability<Satiety>().Value;
 		Run("tap Eat");
-		Assert.Equal(health, Ability<Health>().Value - healthBefore, 3);
-		Assert.Equal(satiety, Ability<Satiety>().Value - satietyBefore, 3);
+		Assert.Equal(health, Ability<Health>().Value - healthBefore, 1);
+		Assert.Equal(satiety, Ability<Satiety>().Value - satietyBefore, 1);
 	}
 
 	[Fact]

@@ -465,6 +465,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { System.Diagnostics.Trace.WriteLine(message); }
+		// Written to standard error, as Unity writes its player log.
+		public static void Log(object message) { Console.Error.WriteLine(message); }
 	}
 }
