@@ -93,7 +93,7 @@ public class AllyAbility : PassiveAbility {
         // Clears the deactivator this ability placed on itself, then takes the animal off the bot
         // list.
         RemoveDeactivator(this);
-        BotManager.Instance.bots.Remove(animal as Bot);
+        BotManager.Instance.bots.Remove(this.animal as Bot);
 
         peacefulAbility.AddDeactivator(this);
         isAlly = true;

@@ -27,8 +27,10 @@ public class Bot : Animal
         agressiveAbility = GetAbility<AgressiveAbility>();
         allyAbility = GetAbility<AllyAbility>();
 
-        // Registers with the manager that culls and counts bots; removed again in OnDestroy.
-        BotManager.Instance.bots.Add(this);
+        // Registers with the manager that culls and counts bots; removed again in OnDestroy. An ally
+        // restored at the start is no bot.
+        if (allyAbility == null || !allyAbility.isAlly)
+            BotManager.Instance.bots.Add(this);
 		if (isGuardian) {
 			// Guardians target their own transform so they stay put near their cage.
 			pathFindAbility.target = gameObject.transform;

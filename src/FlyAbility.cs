@@ -109,6 +109,11 @@ public class FlyAbility : ActiveAbility
             moveAbility.fly.Stop();
         }
         attackAbility.RemoveDeactivator(this);
+        // A jump blocks attacking until the landing too.
+        foreach (Ability ability in animal.abilities)
+        {
+            if (ability is JumpAbility) attackAbility.RemoveDeactivator(ability);
+        }
         if (attackSuperAbility)
         {
             attackSuperAbility.RemoveDeactivator(this);

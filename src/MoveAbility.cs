@@ -79,9 +79,7 @@ public class MoveAbility : PassiveAbility {
 				// Pulling back in flight climbs steeply: 8 up for every 1 back.
 				flyDirection = 8 * Vector3.up - Vector3.forward;
 			}
-			// speedMultiplyer is applied here and again in the Translate below, so in flight it
-			// counts squared.
-			flyDirection = 1.5f * flyDirection * speedMultiplyer;
+			flyDirection = 1.5f * flyDirection;
 
 			animal.transform.Translate(flyDirection * moveDirection.y * moveSpeed * speedMultiplyer * refreshTime);
 			animal.transform.Rotate(Vector3.up * moveDirection.x * rotateSpeed * refreshTime);

@@ -10,6 +10,8 @@ public class SprintAbility : PassiveAbility
 	MoveAbility moveAbility;
 	Endurance endurance;
 	float startTime;
+	// Its own on/off: Ability.active follows the deactivators.
+	bool sprinting;
 
 	protected override void Start ()
 	{
@@ -22,9 +24,9 @@ public class SprintAbility : PassiveAbility
 
 	public void Enable()
 	{
-		if (!active && endurance.Value > 0)
+		if (!sprinting && endurance.Value > 0)
 		{
-			active = true;
+			sprinting = true;
 			// Disable divides by the same entry. level must not change while sprint is active, or
 			// the speed won't return to its original value.
 			moveAbility.speedMultiplyer *= perLevelSpeedMultipliers[level];
@@ -33,17 +35,17 @@ public class SprintAbility : PassiveAbility
 
 	public void Disable()
 	{
-		if (active)
+		if (sprinting)
 		{
 			moveAbility.speedMultiplyer /= perLevelSpeedMultipliers[level];
-			active = false;
+			sprinting = false;
 		}
 	}
 
 	public override void Act()
 	{
 		base.Act();
-		if (active)
+		if (sprinting)
 		{
 			endurance.Value -= enduranceDecrease * refreshTime;
 		}

@@ -29,7 +29,7 @@ public class StatAbility : PassiveAbility
                 {
                     OnLowValue();
                 }
-                else if (value > lowValue && this.value <= lowValue)
+                else if (value >= lowValue && this.value < lowValue)
                 {
                     OnNormalValue();
                 }

@@ -15,6 +15,7 @@ public class FamilyTests : GameTest
 		Recruit(ally);
 		Assert.True(ally.isAlly);
 		Assert.Equal(new[] { ally }, Ability<GetAllysAbility>().allies);
+		Assert.DoesNotContain(ally.animal, Find<BotManager>().bots);
 		Assert.Equal("You've got a new animal in your group!", GameManager.Instance.infoText.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("alliesCount"));
 		Load();
@@ -139,7 +140,7 @@ public class FamilyTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("grownChildsCount"));
 		Assert.Equal(GameManager.GameState.Win, GameManager.Instance.state);
 		Load();
-		Bot[] back = Bots("Young");
+		Bot[] back = Object.FindObjectsOfType<Bot>().Where(b => b.name.StartsWith("Young")).ToArray();
 		Assert.Equal(2, back.Length);
 		Assert.Single(Ability<GetAllysAbility>().allies, a => a.GetAbility<ChildAbility>() != null);
 		Assert.Contains(back, b => b.transform.position.ToString() == PlayerPrefs.GetString("grownChild_0") && !b.GetAbility<AllyAbility>().isAlly);

@@ -85,13 +85,14 @@ public abstract class GameTest
 		return cage.iAmBlocking;
 	}
 
-	// Chases the ally, sprinting, until the group button is there to tap.
+	// Chases the ally, sprinting, until the group button is there to tap; now and then it steps
+	// away so that the ally enters the reach again.
 	protected void Recruit(AllyAbility ally)
 	{
-		Run("hold Sprint");
 		for (int i = 0; i < 20; i++)
 		{
-			WalkTo(ally.transform.position + new Vector3(6, 0, 0));
+			Run("hold Sprint");
+			if (i % 4 == 0) WalkTo(ally.transform.position + new Vector3(6, 0, 0));
 			WalkTo(ally.transform.position, 1.5f);
 			int said = screen.GetStringBuilder().Length;
 			Run("tap Group");

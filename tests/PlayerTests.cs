@@ -77,6 +77,14 @@ public class PlayerTests : GameTest
 		Assert.Equal(95, Ability<Endurance>().Value, 0);
 		Run("release Sprint");
 		Assert.Equal(1, move.speedMultiplyer);
+		Run("hold Sprint");
+		Ability<Health>().ApplyDamage(1000, false);
+		Run("tap Resurrect", "release Sprint");
+		Assert.Equal(1, move.speedMultiplyer);
+		Run("axis 0 0", "tap Fly", "hold Sprint", "axis 0 1");
+		float z = Position.z;
+		Run("wait 1");
+		Assert.Equal(15, Position.z - z, 0);
 		Run("hold Sprint", "wait 20");
 		Assert.Equal(0.5f, move.speedMultiplyer);
 		Assert.Contains("Sprint(grey)", Show());
@@ -90,6 +98,9 @@ public class PlayerTests : GameTest
 		Assert.Equal(2, Position.y);
 		Assert.True(Player.rb.isKinematic);
 		Assert.False(Ability<AttackAbility>().gameObject.activeSelf);
+		Run("axis 0 -1", "wait 1", "axis 0 0", "tap Jump", "axis 0 -1", "wait 1", "axis 0 0");
+		Assert.False(Player.rb.isKinematic);
+		Assert.Contains("Attack SuperAttack", Show());
 	}
 
 	[Fact]
@@ -113,9 +124,11 @@ public class PlayerTests : GameTest
 		Run("axis 0 1", "wait 12.1");
 		Assert.Equal(90, Position.y);
 		Assert.InRange(Ability<Endurance>().Value, 88, 89);
-		Run("axis 0 -1", "wait 20");
+		Run("axis 0 -1", "wait 20", "axis 0 0", "wait 5");
 		Assert.False(Player.rb.isKinematic);
 		Assert.Contains("Fly", Show());
+		Assert.InRange((ally.transform.position - Position).magnitude, 0, 2.5f);
+		Assert.DoesNotContain(ally.GetComponent<Bot>(), Find<BotManager>().bots);
 		Run("tap Fly", "wait 0.1");
 		Ability<Endurance>().Value = 0;
 		Run("wait 0.1");
@@ -258,6 +271,9 @@ public class PlayerTests : GameTest
 		endurance.Value = 5;
 		Assert.Equal(0.5f, Ability<MoveAbility>().speedMultiplyer);
 		endurance.Value = 50;
+		endurance.Value = 60;
+		Assert.Equal(1, Ability<MoveAbility>().speedMultiplyer);
+		endurance.Value = endurance.lowValue;
 		endurance.Value = 60;
 		Assert.Equal(1, Ability<MoveAbility>().speedMultiplyer);
 	}

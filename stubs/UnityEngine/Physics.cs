@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's physics, plain: no forces or gravity are simulated. Colliders are
-// simple shapes; each fixed step two overlapping colliders of different bodies, at least one a
+// Stand-in for the Unity engine's physics, plain: no forces are simulated, only a fall: a body that
+// is not kinematic, uses gravity and has no frozen Y falls each fixed step, faster by gravity, until
+// it rests on the solid collider below it. Colliders are simple shapes; each fixed step two overlapping colliders of different bodies, at least one a
 // trigger, get OnTriggerEnter once and OnTriggerExit when they part. Raycast and SphereCastAll test
 // the same shapes.
 using System;
@@ -26,6 +27,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
+		internal float fallSpeed;
 	}
 
 	public abstract class Collider : Component
@@ -210,9 +212,36 @@ namespace UnityEngine
 				Engine.Send(b, message, other);
 		}
 
+		static void Fall()
+		{
+			Collider[] solid = Colliders(~0).Where(c => !c.isTrigger).ToArray();
+			foreach (Rigidbody rb in Engine.components.OfType<Rigidbody>().Where(r => r.gameObject.activeInHierarchy && !r.gameObject.prefab).ToArray())
+			{
+				if (rb.isKinematic || !rb.useGravity || (rb.constraints & RigidbodyConstraints.FreezePositionY) != 0)
+				{
+					rb.fallSpeed = 0;
+					continue;
+				}
+				rb.fallSpeed += 9.81f * Time.fixedDeltaTime;
+				Vector3 from = rb.transform.position;
+				float drop = rb.fallSpeed * Time.fixedDeltaTime;
+				foreach (Collider c in solid)
+				{
+					float t = Sweep(from, from + Vector3.down * drop, 0, c);
+					if (t >= 0 && c.Body != rb)
+					{
+						drop = t;
+						rb.fallSpeed = 0;
+					}
+				}
+				rb.transform.position = from + Vector3.down * drop;
+			}
+		}
+
 		// A pair that parts because a collider was disabled, deactivated or destroyed gets no message.
 		internal static void Step()
 		{
+			Fall();
 			Collider[] live = Colliders(~0).ToArray();
 			Object[] body = live.Select(c => c.Body).ToArray();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
