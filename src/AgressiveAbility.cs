@@ -46,6 +46,11 @@ public class AgressiveAbility : PassiveAbility {
                 if (peaceful != null) { peaceful.AddDeactivator(this); }
                 pathFinder.target = player;
                 triggerCollider.itemCheckers.Add(this);
+                // What is already in the reach counts.
+                otherAnimals.Clear();
+                foreach (GameObject item in triggerCollider.collidedObjects) {
+                    if (item != null) { CheckItem(item); }
+                }
             }
         } else {
             // Measured from where the chase began, not from the animal's current position.

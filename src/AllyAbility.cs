@@ -43,6 +43,8 @@ public class AllyAbility : PassiveAbility {
         base.Act();
         if (!isAlly) { return; }
 
+        // A dead enemy is no longer attacked.
+        attackEnemies.RemoveAll(e => e == null || e.GetComponent<Animal>().GetAbility<Health>().Value <= 0);
         if (attackEnemies.Count > 0) {
             attackAbility.Act();
         } else {
@@ -56,7 +58,7 @@ public class AllyAbility : PassiveAbility {
                     AgressiveAbility aggressive = animal.GetAbility<AgressiveAbility>();
                     // Each later match overwrites the target, so the last activated enemy in hit
                     // order wins.
-                    if (aggressive != null && aggressive.activated) {
+                    if (aggressive != null && aggressive.activated && animal.GetAbility<Health>().Value > 0) {
                         pathFindAbility.target = animal.transform;
                     }
                     else if (animal == this.ally) {

@@ -30,7 +30,7 @@ public class Cage : MonoBehaviour {
     }
 
     void Update() {
-        if (playerHealth.lastDamage + 10f > Time.realtimeSinceStartup) {
+        if (isOpening && playerHealth.lastDamage + 10f > Time.realtimeSinceStartup) {
             isOpening = false;
             UIController.Instance.progressBar.gameObject.SetActive(false);
         }

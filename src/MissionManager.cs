@@ -52,7 +52,6 @@ public class MissionManager : MonoBehaviour
         if (finished)
         {
             GameManager.Instance.Reward(mission.reward);
-            GameManager.Instance.ShowInfo("Mission complete! +" + mission.reward);
             if (!missionMode)
             {
                 GameManager.Instance.Win();

@@ -10,6 +10,7 @@ public class FamilyTests : GameTest
 	[Fact]
 	public void RecruitingAFreedAllyCountsItAndItComesBackAtTheNextStart()
 	{
+		PlayerPrefs.SetInt("currentMission", 1);
 		Load();
 		AllyAbility ally = FreeAnAlly();
 		Recruit(ally);
@@ -52,6 +53,11 @@ public class FamilyTests : GameTest
 		Run("wait 4");
 		Assert.Equal(wolf.transform, ally.GetAbility<PathFindAbility>().target);
 		Assert.True(wolf.GetAbility<Health>().Value < 30);
+		Run("wait 4");
+		Assert.Equal("specialFood", wolf.tag);
+		WalkTo(Player.transform.position + (Player.transform.position - wolf.transform.position).normalized * 12);
+		Run("wait 5");
+		Assert.InRange((ally.transform.position - Player.transform.position).magnitude, 0, 2.5f);
 		Object.Destroy(ally.animal.gameObject);
 		Run("wait 0.1");
 		Assert.True(mark == null);

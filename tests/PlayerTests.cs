@@ -155,6 +155,7 @@ public class PlayerTests : GameTest
 	{
 		Run("wait 10");
 		Ability<Sleepinness>().Value = 40;
+		Ability<Health>().ApplyDamage(1, false);
 		Ability<Health>().Value = 20;
 		WalkTo(GameObject.Find("Nest").transform.position, 1);
 		Run("wait 0.1", "tap Sleep", "wait 2");

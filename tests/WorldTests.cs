@@ -66,6 +66,8 @@ public class WorldTests : GameTest
 		WalkTo(stag.transform.position, 1.5f);
 		Run("tap Attack", "wait 1.1");
 		Assert.True(stag.GetAbility<AgressiveAbility>().activated);
+		Run("wait 2");
+		Assert.True(Ability<Health>().Value < 100);
 		Kill(stag);
 		Run("tap Grab", "wait 0.1");
 		Assert.Equal(stag.gameObject, Ability<GrabAbility>().foodInMouth);
