@@ -253,12 +253,14 @@ public static class Scenes
 		highJump.perLevelMultiplier = new[] { 2f };
 		CustomizeAbillity customize = AddAbility<CustomizeAbillity>(p);
 		customize.startModel = p.GetComponentInChildren<MeshRenderer>().gameObject;
+		GameObject brownModel = Host.MakePrefab(Make("BrownGriffin"));
+		brownModel.AddComponent<MeshRenderer>().material = new Material("Brown");
 		GameObject blackModel = Host.MakePrefab(Make("BlackGriffin"));
 		blackModel.AddComponent<MeshRenderer>().material = new Material("BlackGriffin");
 		customize.customizable = new[]
 		{
-			new Customizable(),
-			new Customizable { price = 300, changeMaterial = true, material = new Material("Golden") },
+			new Customizable { changeModel = true, model = brownModel },
+			new Customizable { price = 300, changeModel = true, model = brownModel, changeMaterial = true, material = new Material("Golden") },
 			new Customizable { price = 600, changeModel = true, model = blackModel }
 		};
 		// Jump is unlocked a moment after the start.

@@ -63,11 +63,11 @@ public class AbilitiesShop : MonoBehaviour
 
 		foreach (UpgradableAbility ability in upgradableAbilities)
 		{
-			// Levels are raised to the skin's starting level after UpdateLevel has already been
-			// called.
+			// Levels are raised to the skin's starting level, which is then applied.
 			if (ability.ability.level < ability.levelsStart[id])
 			{
 				ability.ability.level = ability.levelsStart[id];
+				ability.ability.UpdateLevel();
 			}
 		}
 	}

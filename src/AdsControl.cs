@@ -78,6 +78,11 @@ public class AdsControl : MonoBehaviour {
 
     public void Update()
     {
+        // Watches the current player's Health after a load; the menu has none.
+        if (playerHealth == null && Player.Instance != null)
+        {
+            playerHealth = Player.Instance.GetAbility<Health>();
+        }
         // Timed ad: at least 150 s since the last one and 10 s since the player last took damage;
         // Time.realtimeSinceStartup ignores timeScale.
         if(lastAds + 150f < Time.realtimeSinceStartup && playerHealth.lastDamage + 10f < Time.realtimeSinceStartup)

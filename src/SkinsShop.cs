@@ -87,9 +87,7 @@ public class SkinsShop : MonoBehaviour
 		foreach (SkinShopItem item in skinsItems) {
 			item.stateText.text = "Select";
 		}
-		// This marks the requested index even when the purchase failed and selectedSkin did not
-		// change.
-		skinsItems [index].stateText.text = "Selected";
+		skinsItems [selectedSkin].stateText.text = "Selected";
 
 		// Saves the last successfully selected or bought skin, not necessarily the index passed
 		// in.

@@ -134,6 +134,7 @@ public class ScreenTests : GameTest
 		Load();
 		Run("tap Shop", "tap Upgrade0", "tap Upgrade0", "tap Upgrade0", "wait 0.02", "tap Skin2", "tap CloseShop", "tap Shop");
 		Assert.Contains("HealthRow level 1 price 200", Show());
+		Assert.Equal(130, Ability<Health>().maxValue);
 		Run("tap Upgrade0");
 		Assert.Equal(2, PlayerPrefs.GetInt("Ability_Health_level2"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Ability_Health_level0"));
@@ -147,8 +148,9 @@ public class ScreenTests : GameTest
 		Load();
 		CustomizeAbillity customize = Ability<CustomizeAbillity>();
 		int events = LANRIDORFlurry.Instance.events.Count;
-		Run("tap Shop", "wait 0.02", "tap Skin2");
+		Run("tap Shop", "tap Skin2");
 		Assert.Contains("not enough money", Show());
+		Assert.Contains("Skin0 Brown Selected", screen.ToString());
 		Assert.Equal(0, customize.selected);
 		Run("tap NoMoneyOk", "tap Skin1");
 		Assert.Contains("Skin1 Golden Selected", Show());
@@ -156,7 +158,9 @@ public class ScreenTests : GameTest
 		Assert.Equal("Golden", customize.startModel.GetComponent<Renderer>().material.name);
 		Assert.Equal("100", UIController.Instance.moneyText.text);
 		Assert.Equal(new[] { "Skin2", "Skin1" }, LANRIDORFlurry.Instance.events.Skip(events));
-		Run("tap Skin0", "tap Skin1");
+		Run("tap Skin0");
+		Assert.Equal("Brown", customize.startModel.GetComponent<Renderer>().material.name);
+		Run("tap Skin1");
 		Assert.Equal("100", UIController.Instance.moneyText.text);
 		Load();
 		Assert.Equal(1, Ability<CustomizeAbillity>().selected);
@@ -165,6 +169,8 @@ public class ScreenTests : GameTest
 		Load();
 		Run("tap Shop", "tap Skin2");
 		Assert.Equal("BlackGriffin(Clone)", Ability<CustomizeAbillity>().startModel.name);
+		Run("tap Skin0");
+		Assert.Equal("Brown", Ability<CustomizeAbillity>().startModel.GetComponent<Renderer>().material.name);
 	}
 
 	[Fact]
@@ -184,6 +190,13 @@ public class ScreenTests : GameTest
 		Run("wait 149");
 		Assert.Equal(ads + 2, Ads);
 		Run("wait 1.1");
+		Assert.Equal(ads + 3, Ads);
+		Run("tap Pause", "tap Restart");
+		for (int i = 0; i < 32; i++)
+		{
+			Ability<Health>().ApplyDamage(1, false);
+			Run("wait 5");
+		}
 		Assert.Equal(ads + 3, Ads);
 	}
 
