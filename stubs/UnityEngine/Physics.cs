@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's physics, plain: no forces are simulated, only a fall: a body that
 // is not kinematic, uses gravity and has no frozen Y falls each fixed step, faster by gravity, until
-// it rests on the solid collider below it. Colliders are simple shapes; each fixed step two overlapping colliders of different bodies, at least one a
-// trigger, get OnTriggerEnter once and OnTriggerExit when they part. Raycast and SphereCastAll test
-// the same shapes.
+// it rests on the solid collider below it. Colliders are simple shapes; each fixed step two
+// overlapping colliders of different bodies, at least one a trigger, get OnTriggerEnter once and
+// OnTriggerExit when they part. Raycast and SphereCastAll test the same shapes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
