@@ -251,6 +251,7 @@ public static class Scenes
 		open.openProgress = new Sprite("Open");
 		JumpAbility highJump = Active<JumpAbility>(p, hud, "HighJump");
 		highJump.perLevelMultiplier = new[] { 2f };
+		highJump.disableAbilityItself = false;
 		CustomizeAbillity customize = AddAbility<CustomizeAbillity>(p);
 		customize.startModel = p.GetComponentInChildren<MeshRenderer>().gameObject;
 		GameObject brownModel = Host.MakePrefab(Make("BrownGriffin"));

@@ -59,6 +59,10 @@ public class AbilitiesShop : MonoBehaviour
 				// Abilities not yet bought stay deactivated by the shop.
 				ability.ability.AddDeactivator(this);
 			}
+			else
+			{
+				ability.ability.RemoveDeactivator(this);
+			}
 		}
 
 		foreach (UpgradableAbility ability in upgradableAbilities)
@@ -140,6 +144,7 @@ public class AbilitiesShop : MonoBehaviour
 			else
 			{
 				upgradAbility.buyButton.SetActive(true);
+				upgradAbility.priceText.gameObject.SetActive(true);
 				upgradAbility.priceText.text = upgradAbility.levelsPrices[ability.level].ToString();
 			}
 		}

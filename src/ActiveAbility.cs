@@ -41,8 +41,8 @@ public class ActiveAbility : Ability
     {
         base.OnEnable();
 
-        //one ability object for all animals
-        if (animal == Player.Instance)
+        //one ability object for all animals; menu scenes have no buttons
+        if (animal == Player.Instance && button != null)
         {
             button.interactable = true;
             if (disableButtonOnDeactivate)

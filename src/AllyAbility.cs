@@ -48,9 +48,8 @@ public class AllyAbility : PassiveAbility {
         if (attackEnemies.Count > 0) {
             attackAbility.Act();
         } else {
-            // Becomes true only when the ally itself is among the hits; otherwise the target is
-            // reset to the ally below, replacing any enemy chosen in the loop.
-            bool alone = false;
+            // Stays true while no aggressive animal is among the hits; then the ally is followed.
+            bool alone = true;
             RaycastHit[] allies = Physics.SphereCastAll(this.animal.transform.position, allyDefenseRadius, Vector3.up, allyDefenseRadius, (int)allyDefenseMask);
             foreach (RaycastHit ally in allies) {
                 Animal animal = ally.collider.GetComponent<Animal>();
@@ -60,13 +59,11 @@ public class AllyAbility : PassiveAbility {
                     // order wins.
                     if (aggressive != null && aggressive.activated && animal.GetAbility<Health>().Value > 0) {
                         pathFindAbility.target = animal.transform;
-                    }
-                    else if (animal == this.ally) {
-                        alone = true;
+                        alone = false;
                     }
                 }
             }
-            if (!alone) {
+            if (alone) {
                 pathFindAbility.target = this.ally.transform;
             }
         }

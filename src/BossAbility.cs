@@ -17,4 +17,10 @@ public class BossAbility : PassiveAbility {
         agressiveAbility = GetAbility<AgressiveAbility>();
         pathFindAbility = GetAbility<PathFindAbility>();
     }
+
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        // The marker goes with the boss; at scene teardown it may be gone already.
+        if (startPos) { Destroy(startPos.gameObject); }
+    }
 }

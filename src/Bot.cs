@@ -83,9 +83,9 @@ public class Bot : Animal
         }
         else
         {
-            moveDirection = transform.TransformPoint(Player.Instance.gameObject.transform.position);
-            // Swaps y and z so that the next line reads the horizontal components.
-            moveDirection = new Vector3(moveDirection.x, moveDirection.z, moveDirection.y);
+            moveDirection = transform.InverseTransformPoint(Player.Instance.gameObject.transform.position);
+            // Drops the height; the next line reads the horizontal components.
+            moveDirection = new Vector3(moveDirection.x, 0, moveDirection.z);
         }
 
         // Only x and z of the computed vector reach the move ability, as a 2D direction.

@@ -147,12 +147,16 @@ public class GrabAbility : ActiveAbility
             {
                 food = item;
             }
-            if (food.GetComponent<Animal>())
+            if (item.GetComponent<Animal>())
             {
-                // Bosses cannot be picked up.
-                if (!food.GetComponent<Animal>().GetAbility<BossAbility>())
+                // Bosses cannot be picked up, nor stay the target.
+                if (!item.GetComponent<Animal>().GetAbility<BossAbility>())
                 {
                     AddActivator(item);
+                }
+                else if (food == item)
+                {
+                    food = null;
                 }
             }
             else

@@ -214,9 +214,9 @@ public class MakeChildAbility : ActiveAbility {
 		yield return new WaitForSeconds(4);
 		UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1);
 
-		// The integer Random.Range excludes its maximum, and the loop runs one extra time. With
-		// childsPerBirth 1 this always makes 2 young; with 3 it makes 2 or 3.
-		int childsCount = UnityEngine.Random.Range(1, childsPerBirth);
+		// The integer Random.Range excludes its maximum and the loop runs one extra time, so 1 to
+		// childsPerBirth young are made.
+		int childsCount = UnityEngine.Random.Range(0, childsPerBirth);
 		for (int i = 0; i < childsCount + 1; i++)
 		{
 			MakeChild(female);

@@ -76,7 +76,7 @@ public class MoveAbility : PassiveAbility {
 			}
 			else
 			{
-				// Pulling back in flight climbs steeply: 8 up for every 1 back.
+				// Times the negative input, pulling back dives steeply: 8 down for every 1 forward.
 				flyDirection = 8 * Vector3.up - Vector3.forward;
 			}
 			flyDirection = 1.5f * flyDirection;

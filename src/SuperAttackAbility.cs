@@ -51,8 +51,8 @@ public class SuperAttackAbility : ActiveAbility {
                 GameObject obj = triggerCollider.collidedObjects[i];
                 if (obj == null)
                 {
-                    // A null entry ends the whole loop, not just that entry.
-                    return;
+                    // A destroyed entry is skipped.
+                    continue;
                 }
                 Animal an = obj.GetComponent<Animal>();
                 if (an != null && an.side != animal.side)

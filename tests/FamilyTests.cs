@@ -50,11 +50,11 @@ public class FamilyTests : GameTest
 			&& (m.transform.position - ally.transform.position).XZ(Vector3.zero).magnitude < 0.1f);
 		Bot wolf = Bots("Wolf").First(b => !b.isGuardian);
 		WalkTo(wolf.transform.position, 5);
-		Run("wait 4");
+		Run("wait 1");
 		Assert.Equal(wolf.transform, ally.GetAbility<PathFindAbility>().target);
-		Assert.True(wolf.GetAbility<Health>().Value < 30);
-		Run("wait 4");
+		Run("wait 7");
 		Assert.Equal("specialFood", wolf.tag);
+		Assert.Equal(Player.transform, ally.GetAbility<PathFindAbility>().target);
 		WalkTo(Player.transform.position + (Player.transform.position - wolf.transform.position).normalized * 12);
 		Run("wait 5");
 		Assert.InRange((ally.transform.position - Player.transform.position).magnitude, 0, 2.5f);
@@ -116,7 +116,7 @@ public class FamilyTests : GameTest
 		Assert.NotNull(GameObject.Find("Hearts(Clone)"));
 		Assert.Contains("Bring an egg to the nest 0/1", Show());
 		BringTheEgg();
-		Assert.Equal(2, Object.FindObjectsOfType<ChildAbility>().Length);
+		Assert.Single(Object.FindObjectsOfType<ChildAbility>());
 		Assert.Empty(Ability<GetAllysAbility>().allies);
 		Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));
 		Assert.True(Scenes.bars["ChildsTimer"].gameObject.activeSelf);
@@ -128,28 +128,29 @@ public class FamilyTests : GameTest
 	public void FeedingTheYoungFiveTimesGrowsThemAndAGrownYoungJoins()
 	{
 		MakeYoung();
-		ChildAbility[] young = Object.FindObjectsOfType<ChildAbility>();
+		ChildAbility young = Object.FindObjectOfType<ChildAbility>();
 		Run("wait 5");
-		Assert.All(young, y => Assert.Equal(0.25f, y.GetAbility<MoveAbility>().speedMultiplyer));
-		Assert.All(young, y => Assert.InRange((y.transform.position - Nest).magnitude, 0, 3));
+		Assert.Equal(0.25f, young.GetAbility<MoveAbility>().speedMultiplyer);
+		Assert.InRange((young.transform.position - Nest).magnitude, 0, 3);
 		WalkTo(Nest + new Vector3(0, 0, 6));
 		WalkTo(Nest, 1);
 		for (int i = 0; i < 5; i++) Run("wait 0.1", "tap Grab", "wait 0.1", "tap Grab");
-		Assert.All(young, y => Assert.False(y.gameObject.activeSelf));
-		Assert.All(young, y => Assert.Equal(0.75f, y.animal.transform.localScale.x));
-		Assert.All(young, y => Assert.Equal(1, y.GetAbility<MoveAbility>().speedMultiplyer));
-		Assert.Equal(2, PlayerPrefs.GetInt("grownChildsCount"));
-		Assert.Equal(young[1].animal.transform.position.ToString(), PlayerPrefs.GetString("grownChild_1"));
-		Assert.Contains("Take a grown young into your group 0/1", Show());
-		Recruit(young[0].GetAbility<AllyAbility>());
-		Assert.Equal(1, PlayerPrefs.GetInt("childsCount"));
+		Assert.False(young.gameObject.activeSelf);
+		Assert.Equal(0.75f, young.animal.transform.localScale.x);
+		Assert.Equal(1, young.GetAbility<MoveAbility>().speedMultiplyer);
 		Assert.Equal(1, PlayerPrefs.GetInt("grownChildsCount"));
+		Assert.Equal(young.animal.transform.position.ToString(), PlayerPrefs.GetString("grownChild_0"));
+		Assert.Contains("Take a grown young into your group 0/1", Show());
+		Load();
+		Bot grown = Bots("Young").Single();
+		Assert.Equal(PlayerPrefs.GetString("grownChild_0"), grown.transform.position.ToString());
+		Assert.False(grown.GetAbility<AllyAbility>().isAlly);
+		Recruit(grown.GetAbility<AllyAbility>());
+		Assert.Equal(1, PlayerPrefs.GetInt("childsCount"));
+		Assert.Equal(0, PlayerPrefs.GetInt("grownChildsCount"));
 		Assert.Equal(GameManager.GameState.Win, GameManager.Instance.state);
 		Load();
-		Bot[] back = Object.FindObjectsOfType<Bot>().Where(b => b.name.StartsWith("Young")).ToArray();
-		Assert.Equal(2, back.Length);
 		Assert.Single(Ability<GetAllysAbility>().allies, a => a.GetAbility<ChildAbility>() != null);
-		Assert.Contains(back, b => b.transform.position.ToString() == PlayerPrefs.GetString("grownChild_0") && !b.GetAbility<AllyAbility>().isAlly);
 	}
 
 	[Fact]

@@ -316,5 +316,8 @@ public class PlayerTests : GameTest
 		string buttons = Show().Split('\n').First(l => l.StartsWith("buttons"));
 		Assert.Contains("Eat", buttons);
 		Assert.DoesNotContain("Grab", buttons);
+		WalkTo(GameObject.Find("Meat").transform.position, 1);
+		Run("wait 0.1", "tap Grab");
+		Assert.Equal("Meat", Ability<GrabAbility>().foodInMouth.name);
 	}
 }

@@ -131,6 +131,7 @@ public class ScreenTests : GameTest
 	public void EachSkinKeepsItsOwnLevelsFromItsStartingLevel()
 	{
 		PlayerPrefs.SetInt("scores", 1400);
+		PlayerPrefs.SetInt("Ability_JumpAbility_bought2", 1);
 		Load();
 		Run("tap Shop", "tap Upgrade0", "tap Upgrade0", "tap Upgrade0", "wait 0.02", "tap Skin2", "tap CloseShop", "tap Shop");
 		Assert.Contains("HealthRow level 1 price 200", Show());
@@ -139,6 +140,8 @@ public class ScreenTests : GameTest
 		Assert.Equal(2, PlayerPrefs.GetInt("Ability_Health_level2"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Ability_Health_level0"));
 		Assert.Equal("0", UIController.Instance.moneyText.text);
+		Run("tap CloseShop");
+		Assert.Contains("HighJump", Show());
 	}
 
 	[Fact]
