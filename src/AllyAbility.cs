@@ -50,7 +50,7 @@ public class AllyAbility : PassiveAbility {
         } else {
             // Stays true while no aggressive animal is among the hits; then the ally is followed.
             bool alone = true;
-            RaycastHit[] allies = Physics.SphereCastAll(this.animal.transform.position, allyDefenseRadius, Vector3.up, allyDefenseRadius, (int)allyDefenseMask);
+            RaycastHit[] allies = Physics.SphereCastAll(this.animal.transform.position, allyDefenseRadius, Vector3.up, allyDefenseRadius, allyDefenseMask);
             foreach (RaycastHit ally in allies) {
                 Animal animal = ally.collider.GetComponent<Animal>();
                 if (animal != null) {

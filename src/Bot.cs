@@ -46,7 +46,7 @@ public class Bot : Animal
         if (GetAbility<AllyAbility>())
         {
             GameObject prefab = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
+            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation);
             mapMark.transform.parent = GameManager.Instance.mapMarksContainer;
             Renderer re = mapMark.GetComponentInChildren<Renderer>();
             // Accessing material makes a per-renderer copy, so the colour change affects this mark
@@ -63,7 +63,7 @@ public class Bot : Animal
         }else if (GetAbility<BossAbility>())
         {
             GameObject prefab = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
+            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation);
             mapMark.transform.parent = GameManager.Instance.mapMarksContainer;
             Renderer re = mapMark.GetComponentInChildren<Renderer>();
             Material mat = re.material;

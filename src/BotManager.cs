@@ -74,13 +74,13 @@ public class BotManager : MonoBehaviour
     {
         foreach (Transform transform in wayPoints)
         {
-            GameObject newBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), transform.position, transform.rotation) as GameObject;
+            GameObject newBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), transform.position, transform.rotation);
             newBot.transform.parent = botContainer;
             // About one waypoint in five also gets an egg, dropped onto whatever the upward ray
             // hits.
             if (Random.Range(0f, 1f) < 0.2f)
             {
-                newBot = Instantiate(GamePrefabs.Instance.egg, transform.position, transform.rotation) as GameObject;
+                newBot = Instantiate(GamePrefabs.Instance.egg, transform.position, transform.rotation);
                 if(Physics.Raycast(newBot.transform.position, Vector3.up, out hitOut, Mathf.Infinity, lm))
                 {
                     newBot.transform.position = hitOut.point + new Vector3(0, 1, 0);
@@ -97,8 +97,8 @@ public class BotManager : MonoBehaviour
                 newTransform = allysPoints.RandomItem();
             }
             pointsWithCage.Add(newTransform);
-            GameObject cage = Instantiate(GamePrefabs.Instance.cage.RandomItem(), newTransform.position, Quaternion.Euler(270, 0, 0)) as GameObject;
-            GameObject newBot = Instantiate(GamePrefabs.Instance.allys.RandomItem(), newTransform.position, newTransform.rotation) as GameObject;
+            GameObject cage = Instantiate(GamePrefabs.Instance.cage.RandomItem(), newTransform.position, Quaternion.Euler(270, 0, 0));
+            GameObject newBot = Instantiate(GamePrefabs.Instance.allys.RandomItem(), newTransform.position, newTransform.rotation);
             // The upper bound is re-rolled each iteration, so the guardian count varies slightly.
             for(int j = 0; j < Random.Range(2, 4); j++)
             {
@@ -109,7 +109,7 @@ public class BotManager : MonoBehaviour
                 {
                     offset = newTransform.position + new Vector3(Random.Range(-4, 4), 0, Random.Range(-4, 4));
                 }
-                GameObject guardian = Instantiate(GamePrefabs.Instance.bots.RandomItem(), offset, newTransform.rotation) as GameObject;
+                GameObject guardian = Instantiate(GamePrefabs.Instance.bots.RandomItem(), offset, newTransform.rotation);
                 guardian.GetComponent<Bot>().isGuardian = true;
                 guardian.transform.parent = botContainer;
             }
@@ -126,7 +126,7 @@ public class BotManager : MonoBehaviour
     {
         for (int i = 0; i < maxBots - bots.Count; i++)
         {
-            GameObject newBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity) as GameObject;
+            GameObject newBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity);
             newBot.transform.parent = botContainer;
         }
     }

@@ -103,7 +103,7 @@ public class ChildAbility : PassiveAbility {
     }
 
     public void GrowUpShow(GameObject growParticles) {
-        GameObject part = Instantiate(growParticles, animal.transform.position, Quaternion.identity) as GameObject;
+        GameObject part = Instantiate(growParticles, animal.transform.position, Quaternion.identity);
         Destroy(part, 3);
     }
 

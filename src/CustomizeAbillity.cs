@@ -57,7 +57,7 @@ public class CustomizeAbillity : Ability {
                         Debug.Log("There is no model!");
                     }
                     else {
-                        GameObject newModel = Instantiate(customizable[selected].model, startModel.transform.position, startModel.transform.rotation) as GameObject;
+                        GameObject newModel = Instantiate(customizable[selected].model, startModel.transform.position, startModel.transform.rotation);
                         newModel.transform.parent = startModel.transform.parent;
                         newModel.transform.localScale = startModel.transform.localScale;
                         Destroy(startModel);

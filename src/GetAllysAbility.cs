@@ -47,7 +47,7 @@ public class GetAllysAbility : ActiveAbility
         for (int i = childsCount; i < alliesCount; i++)
         {
             GameObject anim = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position,
-                animal.transform.rotation) as GameObject;
+                animal.transform.rotation);
             Animal ally = anim.GetComponent<Animal>();
             AllyAbility allyAbility = ally.GetAbility<AllyAbility>();
             // ForceStart runs before SetAlly so the new ally's state exists before it is assigned.

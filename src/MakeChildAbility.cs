@@ -108,7 +108,7 @@ public class MakeChildAbility : ActiveAbility {
 
 			Mission.Progress(TaskType.MoveFemaleToHome, 1);
 
-			hearts = Instantiate(GamePrefabs.Instance.makeChildParticles, female.animal.transform.position, Quaternion.identity) as GameObject;
+			hearts = Instantiate(GamePrefabs.Instance.makeChildParticles, female.animal.transform.position, Quaternion.identity);
 
 			ClearActivators();
 		}
@@ -303,7 +303,7 @@ public class MakeChildAbility : ActiveAbility {
     private ChildAbility MakeChild(AllyAbility female)
     {
         // Spawn 0.1 above the parent so the new body doesn't start inside the ground.
-        GameObject child = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position + 0.1f * Vector3.up, Quaternion.identity) as GameObject;
+        GameObject child = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position + 0.1f * Vector3.up, Quaternion.identity);
         Animal childAnimal = child.GetComponent<Animal>();
         ChildAbility childAbility = childAnimal.GetAbility<ChildAbility>();
         childs.Add(childAbility);
