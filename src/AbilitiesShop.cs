@@ -46,7 +46,6 @@ public class AbilitiesShop : MonoBehaviour
 		id = PlayerPrefs.GetInt("activeskin", 0);
 		foreach (UpgradableAbility ability in upgradableAbilities)
 		{
-			string tit = ability.ability.GetType().ToString();
 			ability.ability.level = PlayerPrefs.GetInt("Ability_" + ability.ability.GetType().FullName + "_level" + id);
 			ability.ability.UpdateLevel();
 		}

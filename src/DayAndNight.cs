@@ -15,7 +15,6 @@ public class DayAndNight : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        float v = Mathf.Cos(Time.time * 0.1f);
         // Exposure swings between 0.5 and 1.1 around 0.8.
         exposure = defaultExposure + Mathf.Cos(Time.time * DayFrequency) * 0.3f;
         RenderSettings.skybox.SetFloat("_Exposure", exposure);

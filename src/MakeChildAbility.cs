@@ -278,7 +278,6 @@ public class MakeChildAbility : ActiveAbility {
 	public void RemoveGrownChild(ChildAbility grownChild)
     {
         int count = PlayerPrefs.GetInt("grownChildsCount");
-        GrownChild growChild = new GrownChild(grownChild, grownChild.animal.transform.position);
 
 		// Only the first matching entry is removed.
 		for (int i=0;i< grownChilds.Count; i++)

@@ -258,12 +258,10 @@ namespace LANRIDOR
 
         IEnumerator HideAllCoroutine(float duration)
         {
-            float progress;
             // Real time is used so the wait still runs while timeScale is 0.
             float t = Time.realtimeSinceStartup + duration;
             while(t > Time.realtimeSinceStartup)
             {
-                progress = duration - t + Time.realtimeSinceStartup;
                 yield return 0;
             }
         }
