@@ -18,9 +18,9 @@ public class FoodRespawner : MonoBehaviour {
 	private PlayerTriggerCollider trigger;
 
 	/// <summary>
-	/// Matches RespawnTime; beUnEanten resets it for the next cycle.
+	/// Starts at RespawnTime; beUnEanten resets it for the next cycle.
 	/// </summary>
-	float timeToRespawn = 15f;
+	float timeToRespawn = RespawnTime;
 
 	void Start () {
 		trigger = Player.Instance.ptc;
