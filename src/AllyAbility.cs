@@ -50,9 +50,9 @@ public class AllyAbility : PassiveAbility {
         } else {
             // Stays true while no aggressive animal is among the hits; then the ally is followed.
             bool alone = true;
-            RaycastHit[] allies = Physics.SphereCastAll(this.animal.transform.position, allyDefenseRadius, Vector3.up, allyDefenseRadius, allyDefenseMask);
-            foreach (RaycastHit ally in allies) {
-                Animal animal = ally.collider.GetComponent<Animal>();
+            RaycastHit[] hits = Physics.SphereCastAll(this.animal.transform.position, allyDefenseRadius, Vector3.up, allyDefenseRadius, allyDefenseMask);
+            foreach (RaycastHit hit in hits) {
+                Animal animal = hit.collider.GetComponent<Animal>();
                 if (animal != null) {
                     AgressiveAbility aggressive = animal.GetAbility<AgressiveAbility>();
                     // Each later match overwrites the target, so the last activated enemy in hit

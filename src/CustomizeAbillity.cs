@@ -48,8 +48,8 @@ public class CustomizeAbillity : Ability {
             if (customizable[selected].changeModel) {
                 if (!customizable[selected].changeByInstantiating) {
                     // In toggle mode every entry must have a model assigned.
-                    foreach (Customizable cstmzbl in customizable) {
-                        cstmzbl.model.SetActive(false);
+                    foreach (Customizable entry in customizable) {
+                        entry.model.SetActive(false);
                     }
                     customizable[selected].model.SetActive(true);
                 } else {

@@ -9,7 +9,7 @@ public class FoodRespawner : MonoBehaviour {
 	private const float RespawnTime = 15f;
 
 	private bool needResp = false;
-	private SphereCollider CC;
+	private SphereCollider SC;
 	private MeshRenderer MR;
 	private Vector3 initPosition;
 	private Quaternion initRotation;
@@ -25,7 +25,7 @@ public class FoodRespawner : MonoBehaviour {
 	void Start () {
 		trigger = Player.Instance.ptc;
 		rb = GetComponent<Rigidbody> ();
-		CC = GetComponent<SphereCollider> ();
+		SC = GetComponent<SphereCollider> ();
 		MR = GetComponent<MeshRenderer> ();
 		myParent = transform.parent;
         initPosition = transform.position;
@@ -36,21 +36,21 @@ public class FoodRespawner : MonoBehaviour {
 		// EatAbility moves the food far away, so parent and pose are restored before hiding it.
 		transform.parent = myParent;
 		// The player's trigger is told the collider left before it is disabled.
-		trigger.OnTriggerExit (CC);
+		trigger.OnTriggerExit (SC);
 		transform.position = initPosition;
 		transform.rotation = initRotation;
-		CC.enabled = false;
+		SC.enabled = false;
 		MR.enabled = false;
 		needResp = true;
 	}
 
 	private IEnumerator stopColide(){
 		yield return new WaitForSeconds (0.1f);
-		CC.enabled = false;
+		SC.enabled = false;
 	}
 
 	private void beUnEanten(){
-		CC.enabled = true;
+		SC.enabled = true;
 		MR.enabled = true;
 		needResp = false;
 		timeToRespawn = RespawnTime;

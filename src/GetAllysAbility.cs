@@ -133,10 +133,10 @@ public class GetAllysAbility : ActiveAbility
             foreach (Object activator in activators)
             {
                 GameObject other = activator as GameObject;
-                var allyab = other != null ? other.GetComponent<Animal>().GetAbility<AllyAbility>() : null;
-                if (allyab != null && !allyab.isAlly)
+                var allyAbility = other != null ? other.GetComponent<Animal>().GetAbility<AllyAbility>() : null;
+                if (allyAbility != null && !allyAbility.isAlly)
                 {
-                    ally = allyab;
+                    ally = allyAbility;
                     break;
                 }
             }
